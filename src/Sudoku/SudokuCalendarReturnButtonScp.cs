@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Language;
+
+namespace Sudoku {
+    public class SudokuCalendarReturnButtonScp : MonoBehaviour {
+        private void Start() {
+            LanguageBase.SetLanguage_Text(this.transform.Find("Text"));
+        }
+
+        public void Click() {
+            Transform board = this.transform.parent.parent;
+            SudokuCalendarScp sudokuCalendarScp = board.GetComponent<SudokuCalendarScp>();
+            sudokuCalendarScp.Hide();
+        }
+    }
+}
