@@ -4,10 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using AudioControl;
-using UIScene;
 using Ads;
 using home;
-using DG.Tweening;
 
 namespace CubeClear
 {

@@ -140,7 +140,7 @@ namespace home
                 stat[key2] = 1;
             }
             // On the first recorded win the best streak starts at 1, matching the current streak
-            // just set. Nothing shown here resets the current streak on a draw or loss.
+            // just set. A draw or a loss sets the current streak back to 0.
             if (stat.ContainsKey(key3))
             {
                 if (stat[key2] > stat[key3])
@@ -179,6 +179,7 @@ namespace home
             {
                 stat[key] = 1;
             }
+            stat[GetKey(gameMode, STATCATE.WINSTREAKNOW)] = 0;
             Save();
         }
         public static int GetDraw(GameStarterScp.GAMEMODE gameMode)
@@ -198,6 +199,7 @@ namespace home
             {
                 stat[key] = 1;
             }
+            stat[GetKey(gameMode, STATCATE.WINSTREAKNOW)] = 0;
             Save();
         }
         public static int GetLose(GameStarterScp.GAMEMODE gameMode)
