@@ -107,12 +107,12 @@ namespace Host
             return go;
         }
 
-        /// <summary>The button at path is pressed: its listeners and the Click() of the game's scripts on it run.</summary>
+        /// <summary>The button at path is pressed, unless it is inactive, disabled or not interactable: its listeners and the Click() of the game's scripts on it run.</summary>
         public static void Click(string path)
         {
             GameObject go = Require(path);
             Button button = go.GetComponent<Button>();
-            if (!go.activeInHierarchy || !button.interactable)
+            if (!go.activeInHierarchy || !button.enabled || !button.interactable)
             {
                 return;
             }
@@ -213,6 +213,11 @@ namespace Host
                 if (what != null)
                 {
                     sb.Append(' ').Append(what);
+                    // A graphic faded to nothing shows nothing.
+                    if (c is Graphic && ((Graphic)c).color.a == 0f)
+                    {
+                        sb.Append(" clear");
+                    }
                 }
             }
             sb.AppendLine();
@@ -246,6 +251,11 @@ namespace Host
             if (c is Button)
             {
                 return "interactable=" + ((Button)c).interactable;
+            }
+            if (c is MeshRenderer)
+            {
+                Texture t = ((MeshRenderer)c).material.mainTexture;
+                return t == null ? null : "texture=" + t.name;
             }
             if (c is MonoBehaviour)
             {

@@ -27,6 +27,8 @@ namespace Host
                 return 2;
             }
             Commands.wait = RunRealTime;
+            // The scene's first frame runs before any command, as on a device.
+            Engine.Step(FrameSeconds);
 
             BlockingCollection<string> lines = new BlockingCollection<string>();
             Thread reader = new Thread(() =>

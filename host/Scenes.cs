@@ -13,6 +13,9 @@ namespace Host
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
         {
             { "Home", HomeScene.Build },
+            { "ArmyChess", ArmyChessScene.Build },
+            { "Sudoku", SudokuScene.Build },
+            { "CubeClear", CubeClearScene.Build },
         };
 
         public static IEnumerable<string> Names
@@ -64,7 +67,12 @@ namespace Host
         /// <summary>Puts a script on the object at path, with its Inspector values set before its Awake.</summary>
         public static T Add<T>(string path, Action<T> inspector = null, GameObject prefab = null) where T : MonoBehaviour
         {
-            GameObject go = Object(path, prefab);
+            return Add(Object(path, prefab), inspector);
+        }
+
+        /// <summary>Puts a script on the given object, with its Inspector values set before its Awake.</summary>
+        public static T Add<T>(GameObject go, Action<T> inspector = null) where T : MonoBehaviour
+        {
             bool active = go.activeSelf;
             if (inspector != null && active)
             {
@@ -96,9 +104,10 @@ namespace Host
         /// <summary>The sound object that every scene has: it keeps the first of them across scenes.</summary>
         public static VoicePlayScp VoicePlay()
         {
-            GameObject go = Object("VoicePlay");
+            // A new object each time: the one kept from an earlier scene removes this copy itself.
+            GameObject go = new GameObject("VoicePlay");
             go.tag = "VoicePlay";
-            return Add<VoicePlayScp>("VoicePlay", v =>
+            return Add<VoicePlayScp>(go, v =>
             {
                 v.acTouch = Clip("touch");
                 v.acArmyChessGameBegin = Clip("armychess_begin");

@@ -21,6 +21,8 @@ public class ChessBoardScp : MonoBehaviour
         XINGYIN = 1,
         PUTONGYIN = 2,
         DITIEZHAN = 3,
+        // The headquarters under the name the AI's scoring uses.
+        KONG = DABENYIN,
     };
 
     // 大本营：0
@@ -216,7 +218,7 @@ public class ChessBoardScp : MonoBehaviour
 
     public PieceScp.CAMP campPlayer = PieceScp.CAMP.RED;
     public PieceScp.CAMP campAI = PieceScp.CAMP.BLUE;
-    public PieceScp.CAMP campWinner = PieceScp.CAMP.RED;
+    public PieceScp.CAMP campWinner = PieceScp.CAMP.NONE;
     private bool isFirstStep = true;
 
     private Transform[,] pieces = new Transform[12, 5];
@@ -447,7 +449,7 @@ public class ChessBoardScp : MonoBehaviour
                         VirtualPiece vPieceZhadan = new VirtualPiece(vPiece.camp, PieceScp.ROLE.ZHADAN, vPiece.status, vPiece.rowCol);
 
                         DestroyPiece(row, col);
-                        InitOnePiece(vPieceZhadan, true);
+                        InitOnePiece(vPieceZhadan, false);
                         virtualChessBoard.ChangePiece(vPiece, vPieceZhadan);
                     }
                 }
@@ -744,7 +746,8 @@ public class ChessBoardScp : MonoBehaviour
 
     /// <summary>
     /// Order in this method: the view is changed first, then the action is recorded and applied to
-    /// the virtual board, then the game is saved, and input is opened again last. The sounds read
+    /// the virtual board, then the game is saved, input is opened again, and the game-over check
+    /// comes last, on the changed board. The sounds read
     /// the virtual board before the action is applied, so they still see both pieces.
     /// </summary>
     IEnumerator MovePieceCoroutin(int rowFrom, int colFrom, int rowTo, int colTo, int compare)
@@ -871,6 +874,8 @@ public class ChessBoardScp : MonoBehaviour
         SaveChessBoard();
 
         SetActive(true);
+        // The game ends when the deciding move lands.
+        GameOver();
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using UnityEngine;
 using ToolsScp;
-using PieceScp;
+using static PieceScp;
 
 
 namespace AIScp

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using PieceScp;
 
 
 namespace ArmyChess
@@ -17,8 +16,9 @@ namespace ArmyChess
         WheelImageScp wheelImageScp;
         OneToOneImageScp oneToOneImageScp;
 
-        // Start is called before the first frame update
-        void Start()
+        // Awake, not Start: the canvas hides this panel in its Start, and SetTitle is called before
+        // the panel is shown again.
+        void Awake()
         {
             this.bianshenTitleText = this.transform.Find("BianshenTitle").GetComponent<Text>();
             this.bianshenInfoText = this.transform.Find("BianshenInfo").GetComponent<Text>();

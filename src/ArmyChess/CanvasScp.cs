@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using AIScp;
-using PieceScp;
 
 
 namespace ArmyChess

@@ -111,6 +111,11 @@ namespace CubeClear
                                      home.StatisticScp.GetGameClick(home.GameStarterScp.GAMEMODE.CUBECLEAR_LIUBIAN) +
                                      home.StatisticScp.GetGameClick(home.GameStarterScp.GAMEMODE.CUBECLEAR_BAOSHI) +
                                      home.StatisticScp.GetGameClick(home.GameStarterScp.GAMEMODE.CUBECLEAR_XIAOMIEFANGKUAI);
+                    // From the third game on the rate panel may show, as its own time rules allow.
+                    if (gameClick >= 3)
+                    {
+                        canvasRateScp.ShowRate();
+                    }
                     ShowAds();
                 }
             }

@@ -1,4 +1,4 @@
-using GameStarterScp;
+using static home.GameStarterScp;
 using Language;
 using Sudoku;
 using System;

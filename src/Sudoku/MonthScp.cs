@@ -24,8 +24,8 @@ namespace Sudoku
         private Transform arrowLeft;
         private Transform arrowRight;
 
-        // Start is called before the first frame update
-        void Start()
+        // Awake, as the board's Start sets the month before this object's Start would run.
+        void Awake()
         {
             label                   = transform.Find("Label").GetComponent<Text>();
             progress                = transform.Find("Progress").GetComponent<Text>();

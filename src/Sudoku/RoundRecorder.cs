@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace Sudoku
 {
 	using GAMEMODE = home.GameStarterScp.GAMEMODE;
-	using SudokuDataScp = Sudoku.SudokuDataScp;
 
 	/// <summary>
 	/// One played round, stored as a single "|" separated line of 11 fields in a fixed order that

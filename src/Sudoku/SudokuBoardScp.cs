@@ -90,7 +90,7 @@ namespace Sudoku{
 			// The height keeps the picture's aspect ratio: a width of 1000 gives 1334/1242*1000,
 			// about 1074.
 			float heightSelf = sizeBoardPictureDict[sudokuBGScp.gameMode].y / sizeBoardPictureDict[sudokuBGScp.gameMode].x * widthSelf;
-			if(sudokuBGScp.screenScale == SudokuBGScp.ScreenScale.SMALL){
+			if(sudokuBGScp.screenScale == AppEntryScp.ScreenScale.SMALL){
 				widthSelf *= 0.7f;
 				heightSelf *= 0.7f;
 			}
@@ -255,15 +255,14 @@ namespace Sudoku{
 		}
 
 		/// <summary>
-		/// Join waits for the loop to see the flag and exit. Abort comes after the thread has
-		/// already ended. OnDestroy and OnApplicationQuit both call this, and the null check makes
+		/// Join waits for the loop to see the flag and exit, so the thread has ended when this
+		/// returns. OnDestroy and OnApplicationQuit both call this, and the null check makes
 		/// the second call do nothing.
 		/// </summary>
 		void GameSaveQuit(){
 			if(gameSaveThr != null){
 				gameSaveQuitSignal = true;
 				gameSaveThr.Join();
-				gameSaveThr.Abort();
 				gameSaveThr = null;
 			}
 		}

@@ -94,6 +94,8 @@ namespace UnityEngine.Video
             {
                 current = value;
                 playStart = -1f;
+                // A new clip has to be prepared again, as in Unity.
+                isPrepared = false;
             }
         }
 
