@@ -449,7 +449,7 @@ public class ChessBoardScp : MonoBehaviour
                         VirtualPiece vPieceZhadan = new VirtualPiece(vPiece.camp, PieceScp.ROLE.ZHADAN, vPiece.status, vPiece.rowCol);
 
                         DestroyPiece(row, col);
-                        InitOnePiece(vPieceZhadan, false);
+                        InitOnePiece(vPieceZhadan, true);
                         virtualChessBoard.ChangePiece(vPiece, vPieceZhadan);
                     }
                 }
