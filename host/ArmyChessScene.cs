@@ -2,6 +2,7 @@
 // rules, statistics, transform wheel, game-over and undo objects, the rating canvas, the camera and
 // the sound object.
 using ArmyChess;
+using home;
 using Rate;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,8 @@ namespace Host
     {
         public static void Build()
         {
+            // The app's entry, for a start straight into this scene: the prefs and the statistics.
+            Scenes.Add<AppEntryScp>("AppEntry");
             Scenes.VoicePlay();
             Scenes.MainCamera("Main Camera", 9.6f);
             Scenes.Add<MainCameraScp>("Main Camera");

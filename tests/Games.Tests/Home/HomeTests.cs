@@ -55,14 +55,14 @@ namespace Games.Tests.Home
         [Fact]
         public void TextsAreFormattedWithTheirArgumentsInEachLanguage()
         {
-            GameObject go = new GameObject("Timer");
-            Transform text = go.transform.Find("Text");
+            GameObject go = new GameObject("SudokuBoard");
+            Transform text = go.transform.Find("Timer");
             LanguageBase.SaveLanguage(LanguageBase.LanguageType.EN);
-            text.SetLanguage_Text("ON_TEST", 3, 7);
-            Assert.Equal("Time 3:7", text.GetComponent<Text>().text);
+            text.SetLanguage_Text("ON_1", 3, 7);
+            Assert.Equal("Time 03:07", text.GetComponent<Text>().text);
             LanguageBase.SaveLanguage(LanguageBase.LanguageType.CH);
-            text.SetLanguage_Text("ON_TEST", 3, 7);
-            Assert.Equal("用时 3:7", text.GetComponent<Text>().text);
+            text.SetLanguage_Text("ON_1", 3, 7);
+            Assert.Equal("用时 03:07", text.GetComponent<Text>().text);
         }
 
         [Fact]
