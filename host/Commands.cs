@@ -107,7 +107,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>The button at path is pressed, unless it is inactive, disabled or not interactable: its listeners and the Click() of the game's scripts on it run.</summary>
+        /// <summary>The button at path is pressed, unless it is inactive, disabled or not interactable: the Click() of the game's scripts on it runs.</summary>
         public static void Click(string path)
         {
             GameObject go = Require(path);
@@ -116,7 +116,6 @@ namespace Host
             {
                 return;
             }
-            button.onClick.Invoke();
             foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
             {
                 MethodInfo click = script.GetType().GetMethod("Click", Type.EmptyTypes);
@@ -134,7 +133,6 @@ namespace Host
             GameObject go = Require(path);
             Dropdown dropdown = go.GetComponent<Dropdown>();
             dropdown.value = n;
-            dropdown.onValueChanged.Invoke(n);
             foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
             {
                 foreach (MethodInfo m in script.GetType().GetMethods())

@@ -44,11 +44,6 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
-
     public class Material : Object
     {
         public Texture mainTexture;
@@ -118,7 +113,7 @@ namespace UnityEngine
             }
             else
             {
-                asset = new TextAsset { name = name, text = File.ReadAllText(f) };
+                return null;
             }
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
         }

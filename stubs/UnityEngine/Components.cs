@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         /// <summary>The enabled camera tagged MainCamera.</summary>
         public static Camera main
@@ -57,7 +56,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
 
         /// <summary>True for the clip's length after Play (for ever when it loops), until Stop.</summary>
         public bool isPlaying
@@ -114,7 +112,6 @@ namespace UnityEngine
     {
         private Material mat;
         public bool enabled = true;
-        public int sortingOrder;
 
         public Material material
         {

@@ -336,10 +336,6 @@ namespace UnityEngine
                     co.waitFor = other;
                     return;
                 }
-                if (y is WWW)
-                {
-                    continue;
-                }
                 co.resumeAt = 0;
                 co.resumeFrame = frameCount + 1;
                 return;
@@ -569,7 +565,7 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Copies a component's fields as Unity copies serialized ones: for the game's scripts the public and [SerializeField] ones, for the engine's own types all of their state.</summary>
+        /// <summary>Copies a component's fields as Unity copies serialized ones: for the game's scripts the public ones, for the engine's own types all of their state.</summary>
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             if (from is Transform)
@@ -581,7 +577,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+                    if (!engineType && !f.IsPublic)
                     {
                         continue;
                     }

@@ -96,11 +96,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -159,26 +154,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            foreach (Component c in components)
-            {
-                if (c is T)
-                {
-                    return (T)(object)c;
-                }
-            }
-            foreach (Transform child in tr)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
         /// <summary>The active scene object of that name, else an inactive one, else a new empty one.</summary>
         public static GameObject Find(string name)
         {
@@ -211,12 +186,6 @@ namespace UnityEngine
                 }
             }
             return list.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] list = FindGameObjectsWithTag(tag);
-            return list.Length > 0 ? list[0] : null;
         }
     }
 }

@@ -91,18 +91,4 @@ namespace UnityEngine
             return (T)Engine.Instantiate(original, position, rotation, parent);
         }
     }
-
-    /// <summary>Marks a private field that Unity serializes (and Instantiate copies).</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type)
-        {
-        }
-    }
 }

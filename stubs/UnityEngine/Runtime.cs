@@ -31,7 +31,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static bool held;
         private static bool down;
         private static bool up;
 
@@ -39,13 +38,11 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
 
         /// <summary>The finger or button goes down at (x, y): true for the next frame.</summary>
         public static void Press(float x, float y)
         {
             mousePosition = new Vector3(x, y, 0f);
-            held = true;
             down = true;
         }
 
@@ -53,7 +50,6 @@ namespace UnityEngine
         public static void Release(float x, float y)
         {
             mousePosition = new Vector3(x, y, 0f);
-            held = false;
             up = true;
         }
 
@@ -65,7 +61,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held = down = up = false;
+            down = up = false;
             mousePosition = Vector3.zero;
         }
     }
@@ -162,12 +158,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
         }
 
         public static void Save()

@@ -102,12 +102,6 @@ namespace UnityEngine
             set { localRotation = value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
-
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             localRotation = relativeTo == Space.Self ? localRotation * Quaternion.Euler(eulers) : Quaternion.Euler(eulers) * localRotation;
@@ -158,20 +152,6 @@ namespace UnityEngine
                     Engine.Deactivate(gameObject);
                 }
             }
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentTransform != null)
-            {
-                parentTransform.children.Remove(this);
-                parentTransform.children.Add(this);
-            }
-        }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
         }
 
         /// <summary>The child at that name or path ("a/b"); where the scene has none, a new empty child.</summary>

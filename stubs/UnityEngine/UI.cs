@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's UI API (UnityEngine.UI): the components hold their state as set;
 // there is no drawing. The host's `show` reads what they hold.
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -34,16 +33,10 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public Button.ButtonClickedEvent onClick = new Button.ButtonClickedEvent();
-
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
     }
 
     public class Slider : Selectable
     {
-        public float minValue;
         public float maxValue = 1f;
         public float value;
     }
@@ -52,7 +45,6 @@ namespace UnityEngine.UI
     {
         public int value;
         public List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
-        public Dropdown.DropdownEvent onValueChanged = new Dropdown.DropdownEvent();
 
         public void ClearOptions()
         {
@@ -75,10 +67,6 @@ namespace UnityEngine.UI
             {
                 this.text = text;
             }
-        }
-
-        public class DropdownEvent : UnityEvent<int>
-        {
         }
     }
 
@@ -107,17 +95,5 @@ namespace UnityEngine.UI
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
         public RectOffset padding = new RectOffset();
-    }
-
-    public class Outline : Behaviour
-    {
-        public Color effectColor = Color.black;
-    }
-}
-
-namespace UnityEngine
-{
-    public class Canvas : Behaviour
-    {
     }
 }
