@@ -27,8 +27,9 @@ namespace Host
                 return 2;
             }
             Commands.wait = RunRealTime;
-            // The scene's first frame runs before any command, as on a device.
-            Engine.Step(FrameSeconds);
+            // The scene's first half second runs before any command, as a person sees the screen
+            // before touching it.
+            RunRealTime(0.5f);
 
             BlockingCollection<string> lines = new BlockingCollection<string>();
             Thread reader = new Thread(() =>
