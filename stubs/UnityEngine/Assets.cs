@@ -52,6 +52,8 @@ namespace UnityEngine
 
     public static class Resources
     {
+        private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
         private static string Root
         {
             get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
@@ -85,7 +87,26 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
+        /// <summary>
+        /// The same asset object each time a path is loaded as the same type, as Unity gives; the
+        /// file is read once.
+        /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = path + "|" + systemTypeInstance.FullName;
+            lock (loaded)
+            {
+                Object asset;
+                if (!loaded.TryGetValue(key, out asset))
+                {
+                    asset = Read(path, systemTypeInstance);
+                    loaded[key] = asset;
+                }
+                return asset;
+            }
+        }
+
+        private static Object Read(string path, Type systemTypeInstance)
         {
             string f = FindFile(path);
             if (f == null)
