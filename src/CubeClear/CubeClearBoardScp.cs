@@ -33,7 +33,7 @@ namespace CubeClear
         private bool passShown;
         private bool roundOver = true; // no round before the first Restart
         private bool recorded;         // this game's end is recorded; after a relive it is replaced
-        private bool gameOverShown;    // the result panel, which holds the relive counts, has woken
+        private bool reliveButtonWoken; // the result panel's relive button, which holds the relive counts, has been shown
         private PieceColor[,] undoLayout; // the layout before the last clearing
         private int undoScore;
 
@@ -375,7 +375,9 @@ namespace CubeClear
             GameObject gameOverImg = GameObject.Find("GameOverImg");
             gameOverImg.GetComponent<GameOverImgScp>().SetStatus(status);
             gameOverImg.SetActive(true);
-            gameOverShown = true;
+            // After a pass the panel shows the relive button only in XIAOMIEFANGKUAI.
+            reliveButtonWoken |= status == GameOverImgScp.STATUS.GAMEOVER_NOPUT
+                || GetBG().gameMode == GameStarterScp.GAMEMODE.CUBECLEAR_XIAOMIEFANGKUAI;
         }
 
         /// <summary>
@@ -384,35 +386,32 @@ namespace CubeClear
         public void Restart()
         {
             ToolsRestor(false);
-            // A dropped refresh preview may have put the other board on screen.
-            CubeClearBoardScp board = GetBG().GetBoard();
-            board.level = 1;
-            board.score = 0;
-            board.passShown = false;
-            board.recorded = false;
+            level = 1;
+            score = 0;
+            passShown = false;
+            recorded = false;
             foreach (ToolsButtonScp tool in GetTools())
             {
                 tool.ResetNumber();
             }
-            // The counts live on the result panel's button, which wakes when the panel is first shown.
-            if (board.gameOverShown)
+            // The counts live on the result panel's relive button, which wakes when it is first shown.
+            if (reliveButtonWoken)
             {
                 GameObject.Find("GameOverImg").GetComponent<GameOverImgScp>().ResetReliveButton();
             }
             StatisticScp.RecordGameClick(GetBG().gameMode);
             GameStatScp.StatGameClick(GetBG().gameMode);
-            board.ShowLevel();
-            board.StartRound();
+            ShowLevel();
+            StartRound();
         }
 
         public void NextLevel()
         {
             ToolsRestor(false);
-            CubeClearBoardScp board = GetBG().GetBoard();
-            board.level++;
-            board.passShown = false;
-            board.ShowLevel();
-            board.StartRound();
+            level++;
+            passShown = false;
+            ShowLevel();
+            StartRound();
         }
 
         /// <summary>
@@ -421,7 +420,7 @@ namespace CubeClear
         public void Relive()
         {
             ToolsRestor(false);
-            GetBG().GetBoard().StartRound();
+            StartRound();
         }
 
         void StartRound()
@@ -519,7 +518,7 @@ namespace CubeClear
             other.passShown = passShown;
             other.roundOver = roundOver;
             other.recorded = recorded;
-            other.gameOverShown = gameOverShown;
+            other.reliveButtonWoken = reliveButtonWoken;
             other.undoLayout = undoLayout;
             other.undoScore = undoScore;
             other.toolsType = toolsType;
@@ -533,7 +532,7 @@ namespace CubeClear
 
         /// <summary>
         /// Puts every tool down; used spends one use of the chosen tool. A refresh preview that is
-        /// put down unused goes back to the board it came from.
+        /// put down unused takes back the layout of the board it came from.
         /// </summary>
         public void ToolsRestor(bool used)
         {
@@ -543,7 +542,7 @@ namespace CubeClear
                 refreshFrom = null;
                 if (!used)
                 {
-                    ShowOther(from.GetLayout(), score);
+                    Build(from.GetLayout());
                 }
             }
             foreach (ToolsButtonScp tool in GetTools())

@@ -56,7 +56,7 @@ namespace CubeClear
             for (int i = first; i < records.Count; i++)
             {
                 int value = records[i][(int)dimension];
-                GameObject bar = new GameObject("Bar" + (i - first));
+                GameObject bar = new GameObject("Bar" + (i - first), typeof(RectTransform), typeof(Text));
                 bar.transform.SetParent(chart, false);
                 RectTransform rect = bar.GetComponent<RectTransform>();
                 rect.sizeDelta = new Vector2(width * 0.8f, size.y * value / max);

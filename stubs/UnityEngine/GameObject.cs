@@ -25,6 +25,18 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>A new object with these components; its transform is already a RectTransform.</summary>
+        public GameObject(string name, params Type[] types) : this(name, false)
+        {
+            foreach (Type type in types)
+            {
+                if (!typeof(Transform).IsAssignableFrom(type))
+                {
+                    AddComponent(type);
+                }
+            }
+        }
+
         internal GameObject(string name, bool asset)
         {
             this.name = name;

@@ -276,8 +276,18 @@ namespace Games.Tests.CubeClear
         }
 
         [Fact]
-        public void AfterAPassedLevelOnlyTheBlastModeOffersARelive()
+        public void AfterAPassedLevelOnlyTheBlastModeOffersAReliveAndRestartBeginsAgain()
         {
+            Start("RRRRR", "RRRRR", "RRRRRB");
+            Tap(0, 0);
+            Tap(0, 0);
+            Engine.Run(5f);
+            Commands.Click("Canvas/CubeClearRestartButton");
+            Engine.Run(1.5f);
+            Assert.Equal("0/1000", Text("Canvas/ScoreBar/Number"));
+            Assert.Equal("shuzifenshu1", Find<RawImage>("Canvas/RoundBoard/ScoreLevel/ScoreBoard1").texture.name);
+            Assert.DoesNotContain(".", Dump(Board.GetLayout()));
+
             PlayerPrefs.SetString("game_mode", "CUBECLEAR_XIAOMIEFANGKUAI");
             Start("RRRRR", "RRRRR", "RRRRRB");
             Tap(0, 0);
@@ -406,6 +416,13 @@ namespace Games.Tests.CubeClear
             Commands.Click(Tools + "ToolsRefreshButton");
             Assert.Equal(string.Join("/", Base), Dump(Board.GetLayout()));
             Assert.Equal("1", Count("ToolsRefreshButton"));
+            // Another tool chosen over a preview acts on the board as it was.
+            Commands.Click(Tools + "ToolsRefreshButton");
+            Commands.Click(Tools + "ToolsWipeRowButton");
+            Tap(2, 0);
+            Engine.Run(2f);
+            Assert.Equal("GGRBR/RBYPR", Dump(Board.GetLayout()));
+            Assert.Equal("Ad", Count("ToolsWipeRowButton"));
             Commands.Click(Tools + "ToolsRefreshButton");
             preview = Dump(Board.GetLayout());
             Commands.Click(Tools + "ToolsRefreshSureButton");
