@@ -8,7 +8,8 @@ namespace home
     /// <summary>
     /// Mode button on the home screen. The names of both enums are stored in prefs, save files,
     /// statistics and the sudoku index, so they must not be renamed. A click writes the prefs
-    /// "game" and "game_mode" that each game reads in its Awake, then loads that game's scene.
+    /// "game" and "game_mode" that each game reads in its Awake, drops the sudoku day of the mode
+    /// played before, then loads that game's scene.
     /// </summary>
     public class GameStarterScp : MonoBehaviour
     {
@@ -46,6 +47,8 @@ namespace home
             GAME game = GetGame(gameMode);
             PlayerPrefs.SetString("game", game.ToString());
             PlayerPrefs.SetString("game_mode", gameMode.ToString());
+            // The sudoku day kept may be another mode's; without it a mode opens its own latest day.
+            PlayerPrefs.DeleteKey("sudoku_day");
             switch (game)
             {
                 case GAME.JUNQI:

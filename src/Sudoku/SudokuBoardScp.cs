@@ -335,6 +335,8 @@ namespace Sudoku{
 				LoadNewSudoku();
 			}
 			isGameOver = false;
+			// A loaded puzzle starts with no undo history.
+			toolsUndoScp.Clear();
 		}
 
 		bool LoadOldSudoku(){

@@ -41,7 +41,7 @@ namespace Sudoku
 
         /// <summary>
         /// Flips and saves the switch, shows it and returns the new value. The audio players read
-        /// the switch only in Init, so their volume is set here; the highlight of the chosen
+        /// the switch only in Init, so their volume and the board's sound icon are set here; the highlight of the chosen
         /// number is redrawn at once.
         /// </summary>
         public bool SwitchValue()
@@ -53,6 +53,7 @@ namespace Sudoku
             {
                 GameObject.Find("AudioBackground").GetComponent<Audio.AudioPlayerSudokuBGScp>().SetVolume();
                 GameObject.Find("AudioPlay").GetComponent<Audio.AudioPlayerSudokuScp>().SetVolume();
+                GameObject.Find("AudioButton").GetComponent<SudokuAudioButtonScp>().SetAudio(value);
             }
             else if (type == ToggleSettingType.DRAFT_HIGHLIGHT)
             {

@@ -155,6 +155,12 @@ namespace UnityEngine
             Save();
         }
 
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
+
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);

@@ -235,6 +235,12 @@ namespace Games.Tests.Sudoku
             Assert.Equal(SudokuLevelScp.GetDateTime(1, 5), BG.dt);
             Assert.Equal("Level 5", TextOf("SudokuBanner/Day"));
             Assert.True(Board.IsClickOn());
+
+            // Home's button opens the daily challenge's own day, not the level's.
+            Load("Home");
+            Commands.Click("Canvas/Modes/SUDOKU_MEIRITIAOZHAN");
+            Assert.Equal(GAMEMODE.SUDOKU_MEIRITIAOZHAN, BG.gameMode);
+            Assert.Equal(DateTime.Today, BG.dt);
         }
 
         [Fact]
@@ -312,6 +318,16 @@ namespace Games.Tests.Sudoku
             Engine.Run(1.1f);
             Assert.NotEqual(time, TextOf("SudokuBoard/Timer"));
             Assert.True(Commands.Find("SudokuBoard/Board").activeSelf);
+
+            // A newly loaded puzzle has nothing to undo.
+            TapCell(empty[3]);
+            Commands.Click("SudokuBoard/NumsBar/Num7");
+            Commands.Click("SudokuBoard/ReturnButton");
+            Commands.Click("SudokuHome/Modes/SUDOKU_MEIRITIAOZHAN");
+            Engine.Run(1f);
+            Commands.Click("SudokuCalendar/Board/SureButton");
+            Commands.Click(Tools + "Tools_Undo");
+            Assert.Empty(Board.GetPiece(empty[3].x, empty[3].y).GetNumDraft());
         }
 
         [Fact]
@@ -343,6 +359,7 @@ namespace Games.Tests.Sudoku
             Assert.Equal("False", PlayerPrefs.GetString("audio_switch"));
             Assert.Equal(0f, Find<AudioSource>("AudioPlay").volume);
             Assert.Equal(0f, Find<AudioSource>("AudioBackground").volume);
+            Assert.Equal("audio_off", Find<RawImage>("SudokuBoard/AudioButton").texture.name);
             Commands.Click("SudokuSetting/ReturnButton");
             Commands.Click("SudokuHome/Buttons/ReturnButton");
             Engine.Run(1.1f);
