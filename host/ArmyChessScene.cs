@@ -3,7 +3,6 @@
 // the sound object.
 using ArmyChess;
 using home;
-using Rate;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -73,7 +72,7 @@ namespace Host
                 c.piecePrefab = piece.transform;
                 c.arrowPrefab = arrow.transform;
             });
-            Scenes.Add<CanvasRateScp>("CanvasRate");
+            Scenes.CanvasRate();
         }
 
         /// <summary>The text that a Text shows before the scripts add to it.</summary>

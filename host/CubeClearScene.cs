@@ -4,7 +4,6 @@
 // is at pixel (90 + 100c, 410 + 100r): `tap 90 410` taps the bottom left piece.
 using System;
 using CubeClear;
-using Rate;
 using UnityEngine;
 
 namespace Host
@@ -57,12 +56,7 @@ namespace Host
             Scenes.Add<CubeClearRestartButtonScp>("Canvas/CubeClearRestartButton");
             Scenes.Add<CubeClearReturnButtonScp>("Canvas/CubeClearReturnButton");
 
-            Scenes.Add<CanvasRateScp>("CanvasRate");
-            Scenes.Add<LikeButtonScp>("CanvasRate/LikeImage/LikeButton");
-            Scenes.Add<SkipButtonScp>("CanvasRate/LikeImage/SkipButton");
-            Scenes.Add<CommentButtonScp>("CanvasRate/LikeImage/CommentButton");
-            Scenes.Add<CommentSureButtonScp>("CanvasRate/CommentImage/CommentSureButton");
-            Scenes.Add<CommentConfirmButtonScp>("CanvasRate/CommentConfirmImage/CommentConfirmButton");
+            Scenes.CanvasRate();
         }
 
         /// <summary>One button per tool type (ToolsWipeRowButton, ...) and the panels beside them.</summary>

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using AudioControl;
+using Rate;
 using UnityEngine;
 
 namespace Host
@@ -122,6 +123,17 @@ namespace Host
                 v.acCubeClearPlace = Clip("cubeclear_place");
                 v.acCubeClearClear = Clip("cubeclear_clear");
             });
+        }
+
+        /// <summary>The rate panel that follows a game's end, with its like, comment and confirm panels.</summary>
+        public static void CanvasRate()
+        {
+            Add<CanvasRateScp>("CanvasRate");
+            Add<LikeButtonScp>("CanvasRate/LikeImage/LikeButton");
+            Add<SkipButtonScp>("CanvasRate/LikeImage/SkipButton");
+            Add<CommentButtonScp>("CanvasRate/LikeImage/CommentButton");
+            Add<CommentSureButtonScp>("CanvasRate/CommentImage/CommentSureButton");
+            Add<CommentConfirmButtonScp>("CanvasRate/CommentConfirmImage/CommentConfirmButton");
         }
 
         /// <summary>A sound under Resources/Audio.</summary>

@@ -348,6 +348,8 @@ public class ChessBoardScp : MonoBehaviour
                 SetActive(false);
                 StartCoroutine(voicePlayScp.PlayAudio_ArmyChess_GameDraw());
             }
+            // The panel's own rules decide whether it shows over the result.
+            canvasRateScp.ShowRate();
         }
         else
         {

@@ -210,9 +210,16 @@ namespace Games.Tests.ArmyChess
         [Fact]
         public void TakingTheFlagWinsAndAgainRecordsTheWinAndStartsANewGame()
         {
+            // The statistics live as long as the program: no rating asked for or given yet.
+            StatisticScp.Decode("RATETIME:0;RATEOUTER:0;COMMENT:0;RATESKIP:0");
             PlayMove(10, 1, 11, 1, "RED,JUNQI,FRONT,0,1", "RED,GONGBING,FRONT,10,1", "BLUE,JUNQI,FRONT,11,1", "BLUE,SILING,FRONT,11,4");
             Assert.Equal("恭喜胜利！", GameOverTitle());
             Assert.Equal("caidanzailaiyiju", Find<Image>("Canvas/GameOverImage/GameOverSureButton").sprite.name);
+            // The rate panel shows over the result.
+            Assert.True(Shown("CanvasRate/LikeImage"));
+            Commands.Click("CanvasRate/LikeImage/SkipButton");
+            Assert.False(Shown("CanvasRate/LikeImage"));
+            Assert.Equal(1, StatisticScp.GetRateSkip());
 
             int wins = StatisticScp.GetWin(GameStarterScp.GAMEMODE.JUNQI_JINGDIANFANQI);
             Commands.Click("Canvas/GameOverImage/GameOverSureButton");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Ads;
 using home;
 using Host;
@@ -80,6 +81,8 @@ namespace Games.Tests.Home
             Assert.Contains(mode + "_WINSTREAKNOW:0", StatisticScp.Encode());
             Assert.True(StatisticScp.GetWinStreak(mode) >= 2);
 
+            // A new run starts with nothing in memory and reads what was saved.
+            ((Dictionary<string, int>)typeof(StatisticScp).GetField("stat", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             Load("Home");
             Assert.Equal(wins + 3, StatisticScp.GetWin(mode));
         }
