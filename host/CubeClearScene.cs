@@ -1,7 +1,7 @@
-// The CubeClear scene: the game object with its two boards, the tool buttons and their panels, the
-// score, round, praise and result panels, the help, restart and return buttons, the rate panel and
-// the main camera. The camera shows 100 pixels a world unit, so cell (c, r) of the board on screen
-// is at pixel (90 + 100c, 410 + 100r): `tap 90 410` taps the bottom left piece.
+// The CubeClear scene: the game object with its backdrop and two boards, the tool buttons and their
+// panels, the score, round, praise and result panels, the help, restart and return buttons, the
+// rate panel and the main camera. The camera shows 100 pixels a world unit, so cell (c, r) of the
+// board on screen is at pixel (90 + 100c, 410 + 100r): `tap 90 410` taps the bottom left piece.
 using System;
 using CubeClear;
 using UnityEngine;
@@ -17,6 +17,8 @@ namespace Host
 
             GameObject piecePref = Scenes.Prefab("Piece");
             piecePref.AddComponent<CubeClearPieceScp>();
+            // The board's backdrop, fitted to the screen's width.
+            Scenes.Add<BluePrintModScp>("CubeClear/BluePrintMod");
             Scenes.Add<CubeClearBGScp>("CubeClear");
             Scenes.Hidden("CubeClear/Board1");
             foreach (string board in new[] { "CubeClear/Board0", "CubeClear/Board1" })
