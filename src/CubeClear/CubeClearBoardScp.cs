@@ -33,7 +33,7 @@ namespace CubeClear
         private bool passShown;
         private bool roundOver = true; // no round before the first Restart
         private bool recorded;         // this game's end is recorded; after a relive it is replaced
-        private bool reliveButtonWoken; // the result panel's relive button, which holds the relive counts, has been shown
+        private bool reliveButtonWoken; // the result panel has shown its relive button (which holds the relive counts), or will after its notice
         private PieceColor[,] undoLayout; // the layout before the last clearing
         private int undoScore;
 

@@ -41,8 +41,8 @@ namespace Sudoku
 
         /// <summary>
         /// Flips and saves the switch, shows it and returns the new value. The audio players read
-        /// the switch only in Init, so their volume and the board's sound icon are set here; the highlight of the chosen
-        /// number is redrawn at once.
+        /// the switch only in Init, so their volume and the board's sound icon are set here; the
+        /// highlight of the chosen number is redrawn at once.
         /// </summary>
         public bool SwitchValue()
         {
