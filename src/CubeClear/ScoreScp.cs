@@ -78,14 +78,14 @@ namespace CubeClear
 
 		IEnumerator showScoreCoroutin;
 		public void ShowScore(int _score, ALIGN _align = ALIGN.LEFT, bool _smooth = false){
-			// An unchanged score or a non-smooth request redraws at once; otherwise any running
-			// count is replaced by a new one from the current score.
+			// Any running count is stopped; an unchanged score or a non-smooth request redraws at
+			// once, otherwise a new count starts from the current score.
+			if (showScoreCoroutin != null) {
+				StopCoroutine (showScoreCoroutin);
+			}
 			if (score == _score || _smooth == false) {
 				ShowScore (_score, _align);
 			} else if (_smooth == true) {
-				if (showScoreCoroutin != null) {
-					StopCoroutine (showScoreCoroutin);
-				}
 				showScoreCoroutin = ShowScoreSmooth (_score, _align);
 				StartCoroutine (showScoreCoroutin);
 			}

@@ -393,7 +393,8 @@ namespace Games.Tests.CubeClear
             Start(Base);
             Tap(0, 2);
             Tap(0, 2);
-            Engine.Run(2f);
+            // Taken back while the score still counts up: the count stops at the old score.
+            Engine.Run(0.5f);
             Commands.Click(Tools + "ToolsUndoButton");
             Commands.Click(Tools + "ToolsUndoButton/ToolsUndoSureButton");
             Assert.Equal("Board1", Board.name);
@@ -401,6 +402,7 @@ namespace Games.Tests.CubeClear
             Engine.Run(1f);
             Assert.Equal(string.Join("/", Base), Shown());
             Assert.Equal("0/1000", Text("Canvas/ScoreBar/Number"));
+            Assert.Equal(0, Find<ScoreScp>("Canvas/Score").GetScore());
             Assert.Equal("Ad", Count("ToolsUndoButton"));
             // Nothing left to take back: the use is kept.
             Commands.Click(Tools + "ToolsUndoButton");
