@@ -199,12 +199,13 @@ namespace CubeClear
                 gameOverStatisticRect.transform.rotation, gameOverStatisticRect.transform);
             statisticTransform.name = "GameOverStatisticImg";
             var statisticRect = statisticTransform.GetComponent<RectTransform>();
-            // Each axis is scaled on its own, so the prefab fills the rect exactly and its aspect
-            // ratio is not kept. For example, a 600x400 rect and a 1200x1000 prefab give scales of
-            // 0.5 and 0.4.
+            // The smaller of the two axes' scales is taken for both, so the prefab fits the rect and
+            // keeps its aspect ratio. For example, a 600x400 rect and a 1200x1000 prefab give scales
+            // of 0.5 and 0.4, and 0.4 is used.
             float scaleX = gameOverStatisticRect.sizeDelta.x / statisticRect.sizeDelta.x;
             float scaleY = gameOverStatisticRect.sizeDelta.y / statisticRect.sizeDelta.y;
-            statisticTransform.localScale = new Vector3(statisticTransform.localScale.x * scaleX, statisticTransform.localScale.y * scaleY, statisticTransform.localScale.z);
+            float scale = Mathf.Min(scaleX, scaleY);
+            statisticTransform.localScale = new Vector3(statisticTransform.localScale.x * scale, statisticTransform.localScale.y * scale, statisticTransform.localScale.z);
             var img = statisticTransform.GetComponent<RawImage>();
             // The chart's own background is made transparent so that the panel behind it shows.
             img.color = new Color(img.color.r, img.color.g, img.color.b, 0);
