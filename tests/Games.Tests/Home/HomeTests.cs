@@ -72,6 +72,8 @@ namespace Games.Tests.Home
             Load("Home");
             GameStarterScp.GAMEMODE mode = GameStarterScp.GAMEMODE.JUNQI_RANGZIFANQI;
             int wins = StatisticScp.GetWin(mode);
+            StatisticScp.RecordLose(mode);
+            int best = StatisticScp.GetWinStreak(mode);
             StatisticScp.RecordWin(mode);
             StatisticScp.RecordWin(mode);
             StatisticScp.RecordLose(mode);
@@ -79,7 +81,8 @@ namespace Games.Tests.Home
             StatisticScp.RecordWin(mode);
             StatisticScp.RecordDraw(mode);
             Assert.Contains(mode + "_WINSTREAKNOW:0", StatisticScp.Encode());
-            Assert.True(StatisticScp.GetWinStreak(mode) >= 2);
+            // The win after the loss starts a new streak of one, so the best stays at two.
+            Assert.Equal(System.Math.Max(best, 2), StatisticScp.GetWinStreak(mode));
 
             // A new run starts with nothing in memory and reads what was saved.
             ((Dictionary<string, int>)typeof(StatisticScp).GetField("stat", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
