@@ -21,7 +21,7 @@ namespace Sudoku
         }
         public void Click()
         {
-            // AddYear has no range check, so this button being disabled is the only limit.
+            // AddYear ignores the click when the year after falls outside the playable range.
             monthScp.AddYear();
         }
 

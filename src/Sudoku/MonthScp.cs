@@ -90,7 +90,8 @@ namespace Sudoku
             }
         }
         /// <summary>
-        /// Unlike MinusYear this has no range check; the right arrow is disabled at the upper edge.
+        /// Steps on one year only if that date stays in range, as MinusYear does: the right arrow
+        /// is enabled for any year that ends before today, whose later months may still be past it.
         /// </summary>
         public void AddYear()
         {
@@ -99,9 +100,13 @@ namespace Sudoku
             DateTime dtBegin  = Tools.GetDateTime(tsBegin);
             DateTime _dt      = dtBegin.AddYears(1);
 
-            SetMonth(_dt.ToString("yyyyMM"));
-            sudokuCalendarBoardScp.SetCalendar(_dt);
-            ShowMonthDropList();
+            float t = SudokuCalendarScp.DateScale(_dt);
+            if (t >= 0 && t <= 1)
+            {
+                SetMonth(_dt.ToString("yyyyMM"));
+                sudokuCalendarBoardScp.SetCalendar(_dt);
+                ShowMonthDropList();
+            }
         }
         /// <summary>
         /// Steps back one year only if that date stays in range, then keeps the list open for the

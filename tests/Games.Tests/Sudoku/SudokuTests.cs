@@ -177,6 +177,14 @@ namespace Games.Tests.Sudoku
             Assert.Equal("January " + today.Year, TextOf(label));
             Commands.Swipe(300, 900, 900, 900);
             Assert.Equal("December " + (today.Year - 1), TextOf(label));
+            // Before December, a year on from last December is past today: the arrow keeps the month.
+            if (today.Month < 12)
+            {
+                Commands.Click("SudokuCalendar/Board/Month/ArrowDown");
+                Commands.Click("SudokuCalendar/Board/Month/ArrowRight");
+                Assert.Equal("December " + (today.Year - 1), TextOf(label));
+                Commands.Click("SudokuCalendar/Board/Month/ArrowDown");
+            }
             Engine.Run(0.6f);
             DateTime day = new DateTime(today.Year - 1, 12, 2);
             TapDay(day);
