@@ -120,6 +120,7 @@ namespace Sudoku {
                 }
                 isWritingRight = false;
                 isWritingFalse = false;
+                isFulling = false;
             }
         }
         /// <summary>

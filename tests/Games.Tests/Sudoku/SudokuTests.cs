@@ -278,6 +278,21 @@ namespace Games.Tests.Sudoku
                     }
                 }
             }
+
+            // A row finished just before a pause leaves its cells writable in the next puzzle.
+            foreach (Vector2Int c in EmptyCells().Where(c => c.x == cell.x))
+            {
+                Enter(c, Solution()[c.x][c.y]);
+            }
+            Commands.Click("SudokuBoard/PauseButton");
+            Commands.Click("SudokuBoard/PauseButton");
+            Commands.Click("SudokuBoard/ReturnButton");
+            Commands.Click("SudokuHome/Modes/SUDOKU_MEIRITIAOZHAN");
+            Engine.Run(1f);
+            Commands.Click("SudokuCalendar/Board/SureButton");
+            Vector2Int next = EmptyCells().First(c => c.x == cell.x);
+            Enter(next, Solution()[next.x][next.y]);
+            Assert.Equal(Solution()[next.x][next.y], Board.GetPiece(next.x, next.y).GetNum());
         }
 
         [Fact]
