@@ -236,8 +236,11 @@ namespace Sudoku{
 			while(true){
 				Thread.Sleep(1000);
 				if(!IsPause() && IsClickOn()){
-					UpdateRoundRecorder();
-					gameRecorderScp.Save();
+					// DeleteRecord takes the same lock, so it cannot drop the record mid-save.
+					lock(this){
+						UpdateRoundRecorder();
+						gameRecorderScp.Save();
+					}
 				}
 				if(gameSaveQuitSignal) break;
 			}
@@ -315,8 +318,10 @@ namespace Sudoku{
 		}
 
 		public void DeleteRecord(){
-			gameRecorderScp.Delete(roundRecorder);
-			roundRecorder = null;
+			lock(this){
+				gameRecorderScp.Delete(roundRecorder);
+				roundRecorder = null;
+			}
 		}
 
 		IEnumerable<ToolsScp.Tuple<Vector2Int, SudokuNumPrefScp>> NumPrefIter(){
