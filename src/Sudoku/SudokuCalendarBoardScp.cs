@@ -114,7 +114,8 @@ namespace Sudoku {
             if (this.sudokuCalendarScp.IsShow()) {
                 if (Input.GetMouseButtonDown(0)) {
                     this.mouseDownPositionScreen = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-                } else if (Input.GetMouseButtonUp(0)) {
+                }
+                if (Input.GetMouseButtonUp(0)) {
                     this.mouseUpPositionScreen = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
                 }
                 // Down and up positions are recorded even while clicks are disabled, so a release
