@@ -116,7 +116,7 @@ namespace Sudoku
 				} else {
 					latestDate = DateTime.Now;//今天开始往前推
 					DateTime startDate = SudokuCalendarScp.GetStartDate ();
-					while (latestDate >= startDate) {
+					while (latestDate.Date > startDate) {
 						if (GetRoundRecorder (gameMode, latestDate) == null) {
 							break;
 						}
