@@ -177,6 +177,14 @@ namespace Games.Tests.Sudoku
             Assert.Equal("January " + today.Year, TextOf(label));
             Commands.Swipe(300, 900, 900, 900);
             Assert.Equal("December " + (today.Year - 1), TextOf(label));
+            // Before December, a year on from last December is past today: the arrow keeps the month.
+            if (today.Month < 12)
+            {
+                Commands.Click("SudokuCalendar/Board/Month/ArrowDown");
+                Commands.Click("SudokuCalendar/Board/Month/ArrowRight");
+                Assert.Equal("December " + (today.Year - 1), TextOf(label));
+                Commands.Click("SudokuCalendar/Board/Month/ArrowDown");
+            }
             Engine.Run(0.6f);
             DateTime day = new DateTime(today.Year - 1, 12, 2);
             TapDay(day);
@@ -270,6 +278,21 @@ namespace Games.Tests.Sudoku
                     }
                 }
             }
+
+            // A row finished just before a pause leaves its cells writable in the next puzzle.
+            foreach (Vector2Int c in EmptyCells().Where(c => c.x == cell.x))
+            {
+                Enter(c, Solution()[c.x][c.y]);
+            }
+            Commands.Click("SudokuBoard/PauseButton");
+            Commands.Click("SudokuBoard/PauseButton");
+            Commands.Click("SudokuBoard/ReturnButton");
+            Commands.Click("SudokuHome/Modes/SUDOKU_MEIRITIAOZHAN");
+            Engine.Run(1f);
+            Commands.Click("SudokuCalendar/Board/SureButton");
+            Vector2Int next = EmptyCells().First(c => c.x == cell.x);
+            Enter(next, Solution()[next.x][next.y]);
+            Assert.Equal(Solution()[next.x][next.y], Board.GetPiece(next.x, next.y).GetNum());
         }
 
         [Fact]
