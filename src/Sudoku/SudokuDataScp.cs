@@ -62,6 +62,7 @@ namespace Sudoku {
                 } else {
                     errMsg = reader.error;
                 }
+                reader.Dispose();
             }
 
             if (!success) {

@@ -183,7 +183,7 @@ namespace UnityEngine
     }
 
     /// <summary>Reads the file it is given (a path or a file:// address) at once; error when it is absent.</summary>
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
@@ -203,6 +203,11 @@ namespace UnityEngine
                 error = e.Message;
                 text = "";
             }
+        }
+
+        /// <summary>The file was read whole at once: nothing is held to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }
