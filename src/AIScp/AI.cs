@@ -62,9 +62,9 @@ namespace AIScp
             // from its own start.
             DateTime timeOut = DateTime.Now.AddSeconds(secs);
 
-            // The search runs on the shared vChessBoard, not on the per-thread copy passed in as
-            // "ChessBoard".
-            PieceAction pa = vChessBoard.SearchNextStep(campOwn, timeOut, pieceActionList);
+            // The search runs on this thread's own copy passed in as "ChessBoard", so the workers
+            // never change one board at the same time.
+            PieceAction pa = chessBoard.SearchNextStep(campOwn, timeOut, pieceActionList);
 
             pieceActionArr[id] = pa;
         }
@@ -114,8 +114,8 @@ namespace AIScp
                     pieceActionBegin += tmpNum;
                 }
 
-                // Each thread gets its own board copy so that GetPieceActionUsage can read its
-                // counters later.
+                // Each thread searches its own board copy, whose counters GetPieceActionUsage reads
+                // later.
                 VirtualChessBoard vChessBoardTmp = this.vChessBoard.Copy();
                 this.vChessBoardArr[threadID] = vChessBoardTmp;
 

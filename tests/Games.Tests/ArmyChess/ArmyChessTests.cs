@@ -414,6 +414,19 @@ namespace Games.Tests.ArmyChess
         }
 
         [Fact]
+        public void EachWorkerSearchesItsOwnCopyAndLeavesTheBoardAsItWas()
+        {
+            string saved = "RED,JUNQI,FRONT,0,1;RED,SILING,FRONT,5,0;RED,PAIZHANG,FRONT,5,4;BLUE,LIANZHANG,FRONT,6,0;BLUE,PAIZHANG,FRONT,10,4;BLUE,JUNQI,FRONT,11,1|RED|BLUE|0|0|0|0|1";
+            VirtualChessBoard board = new VirtualChessBoard(saved);
+            AI ai = new AI(board, CAMP.BLUE);
+            PieceAction pa = ai.NextStep(2);
+            Assert.Equal(PieceAction.ID.MOVE, pa.id);
+            Assert.Equal(saved, board.ToString());
+            Assert.True(ai.GetPieceActionUsage(0).T1 > 0);
+            Assert.True(ai.GetPieceActionUsage(1).T1 > 0);
+        }
+
+        [Fact]
         public void TheSaveStringReadsBackAsTheSameBoard()
         {
             string saved = "RED,JUNQI,FRONT,0,1;BLUE,ZHADAN,BACK,3,4;RED,GONGBING,FRONT,11,3|BLUE|RED|1|2|3|4|0";
