@@ -933,8 +933,8 @@ namespace AIScp
                             pieceRoll.RollBack();
                             break;
                         }
-                    // This undoes a role swap: the piece at this square goes back to the role
-                    // saved in the action, always with BACK status. The role counts are adjusted
+                    // This undoes a role swap: the piece at this square goes back to the camp and
+                    // role saved in the action, always with BACK status. The role counts are adjusted
                     // in the opposite direction of ChangePiece. Scores were already restored from
                     // the stacks above.
                     case PieceAction.ID.ROLLANDCHANGE:
@@ -944,7 +944,7 @@ namespace AIScp
                             VirtualPiece pieceChange = pieces[row, col];
                             PieceScp.ROLE roleOld = pieceChange.role;
                             PieceScp.ROLE roleNew = pieceAction.role;
-                            VirtualPiece pieceNew = new VirtualPiece(pieceChange.camp, roleNew, PieceScp.STATUS.BACK, pieceChange.rowCol);
+                            VirtualPiece pieceNew = new VirtualPiece(pieceAction.camp, roleNew, PieceScp.STATUS.BACK, pieceChange.rowCol);
                             PieceScp.CAMP campOld = pieceChange.camp;
                             PieceScp.CAMP campNew = pieceNew.camp;
                             pieces[row, col] = pieceNew;

@@ -433,6 +433,12 @@ namespace Games.Tests.ArmyChess
             VirtualChessBoard board = new VirtualChessBoard(saved);
             Assert.Equal(saved, board.ToString());
             Assert.Equal(ROLE.ZHADAN, board.pieces[3, 4].role);
+            // A change into the other camp, taken back, leaves the board and its counts as they were.
+            board.ChangePiece(board.pieces[3, 4].Copy(), new VirtualPiece(CAMP.RED, ROLE.SILING, STATUS.BACK, new Vector2(3, 4)));
+            board.BackPice();
+            Assert.Equal(saved, board.ToString());
+            Assert.Equal(1, board.GetPieceNum(CAMP.BLUE, ROLE.ZHADAN));
+            Assert.Equal(0, board.GetPieceNum(CAMP.RED, ROLE.SILING));
             Assert.Equal("3_4", PieceScp.GetKey(3, 4));
             Assert.Equal(new[] { "3", "4" }, PieceScp.SplitKey(PieceScp.GetKey(3, 4)));
         }
