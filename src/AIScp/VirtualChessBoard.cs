@@ -527,6 +527,11 @@ namespace AIScp
 
             virtualChessBoard.InitPieceScore();
             virtualChessBoard.InitEncampmentScore();
+            virtualChessBoard.bianshengCntRed = bianshengCntRed;
+            virtualChessBoard.bianshengCntBlue = bianshengCntBlue;
+            virtualChessBoard.rangziCntRed = rangziCntRed;
+            virtualChessBoard.rangziCntBlue = rangziCntBlue;
+            virtualChessBoard.undoCntPlayer = undoCntPlayer;
             return virtualChessBoard;
         }
 
