@@ -132,12 +132,11 @@ namespace ArmyChess
                     float angle = -360f * i / count;
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
-                    // Positions are offsets from the world origin, not from center; only a single
-                    // piece uses center.
+                    // Positions are offsets from center on the wheel's plane, at height 1.
                     v3 = new UnityEngine.Vector3(
-                        r2 * UnityEngine.Mathf.Cos(angle),
+                        center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
-                        r3 * UnityEngine.Mathf.Sin(angle));
+                        center.z + r3 * UnityEngine.Mathf.Sin(angle));
                 }
                 else
                 {
@@ -145,9 +144,9 @@ namespace ArmyChess
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
                     v3 = new UnityEngine.Vector3(
-                        r2 * UnityEngine.Mathf.Cos(angle),
+                        center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
-                        r3 * UnityEngine.Mathf.Sin(angle));
+                        center.z + r3 * UnityEngine.Mathf.Sin(angle));
                 }
 
                 // 生成GameObject

@@ -334,9 +334,19 @@ namespace Games.Tests.ArmyChess
         {
             Save("JUNQI_BAIBIANFANQI", "RED,JUNQI,FRONT,0,1", "RED,PAIZHANG,BACK,3,0", "BLUE,SILING,FRONT,10,4", "BLUE,JUNQI,FRONT,11,1");
             Start("JUNQI_BAIBIANFANQI");
+            Transform wheel = Commands.Find("Canvas/BianshenImage/WheelImage").transform;
+            wheel.position = new Vector3(2f, 0f, 3f);
             TapSquare(3, 0);
             Engine.Run(1f);
             Assert.True(Shown("Canvas/BianshenImage/WheelImage"));
+            // The roles lie round the wheel's centre, wherever the wheel is.
+            Vector3 sum = Vector3.zero;
+            foreach (Transform p in wheel)
+            {
+                sum += p.position;
+            }
+            Assert.Equal(2f, sum.x / wheel.childCount, 3);
+            Assert.Equal(3f, sum.z / wheel.childCount, 3);
             Commands.Click("Canvas/BianshenImage/BianshenSureButton");
             Engine.Run(1f);
             string info = Find<Text>("Canvas/BianshenImage/BianshenInfo").text;
