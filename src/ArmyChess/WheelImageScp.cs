@@ -66,7 +66,8 @@ namespace ArmyChess
             }
 
             // 我要停下来了，我跑完这几格就停下来
-            for (var i = 0; i < UnityEngine.Random.Range(3, 6); ++i)
+            var steps = UnityEngine.Random.Range(3, 6);
+            for (var i = 0; i < steps; ++i)
             {
                 pieceList[needle].DeOutline();
 
