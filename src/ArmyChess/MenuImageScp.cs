@@ -41,14 +41,21 @@ namespace ArmyChess
             // blank.
             menuTitleRawImage.texture = (Texture)Resources.Load(sourcePath);
 
-            menuRule2ImageScp = transform.Find("MenuRule2Image").GetComponent<MenuRule2ImageScp>();
-            // Starts hidden; ShowMenuRule2Image needs Start to have run first so that the field is
-            // set.
-            menuRule2ImageScp.gameObject.SetActive(false);
+            // Starts hidden, unless ShowMenuRule2Image has already set the field and shown the page
+            // before this Start ran.
+            if (menuRule2ImageScp == null)
+            {
+                menuRule2ImageScp = transform.Find("MenuRule2Image").GetComponent<MenuRule2ImageScp>();
+                menuRule2ImageScp.gameObject.SetActive(false);
+            }
         }
 
+        /// <summary>
+        /// May be called when the panel is first shown, before its Start has run.
+        /// </summary>
         public void ShowMenuRule2Image(GameStarterScp.GAMEMODE gameMode)
         {
+            menuRule2ImageScp = transform.Find("MenuRule2Image").GetComponent<MenuRule2ImageScp>();
             menuRule2ImageScp.gameObject.SetActive(true);
             menuRule2ImageScp.ShowRule(gameMode);
         }

@@ -107,6 +107,12 @@ namespace Games.Tests.ArmyChess
                 Assert.False(Shown("Canvas/MenuImage"));
                 Assert.Equal(mode != "JUNQI_RANGZIFANQI", Shown("Canvas/GameTitleImage"));
             }
+
+            // The rules page opens as well when the menu's button hides the menu before the menu's Start has run.
+            Assert.True(Engine.LoadScene("ArmyChess"));
+            Commands.Find("Canvas/MenuImage").SetActive(false);
+            Engine.Run(0.5f);
+            Assert.True(Shown(Rule2 + "MenuRule2SureButton"));
         }
 
         [Fact]
