@@ -290,7 +290,12 @@ public class ChessBoardScp : MonoBehaviour
     {
         playerClick = new Vector2(row, col);
         playerCurrent.OnClick(row, col);
-        GameOver();
+        // A move or a transformation that is still being shown has closed input; it checks for
+        // the game's end itself once it has changed the board.
+        if (activeFlag)
+        {
+            GameOver();
+        }
     }
 
     /// <summary>
@@ -536,11 +541,14 @@ public class ChessBoardScp : MonoBehaviour
             }
 
             // Both flags are cleared before GameOver so the next opponent turn can start a fresh
-            // thread.
+            // thread. As for the player, an action still being shown checks for the end itself.
             AIRunFlag = false;
             aiPieceAction = null;
 
-            GameOver();
+            if (activeFlag)
+            {
+                GameOver();
+            }
             return;
         }
 
@@ -1087,6 +1095,8 @@ public class ChessBoardScp : MonoBehaviour
         SaveChessBoard();
 
         SetActive(true);
+        // The game ends when the transformed piece decides it.
+        GameOver();
     }
 
     /// <summary>

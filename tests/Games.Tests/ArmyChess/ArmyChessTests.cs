@@ -338,7 +338,7 @@ namespace Games.Tests.ArmyChess
         [Fact]
         public void AFlippedPaizhangTurnsIntoTheRoleTheWheelStopsOn()
         {
-            Save("JUNQI_BAIBIANFANQI", "RED,JUNQI,FRONT,0,1", "RED,PAIZHANG,BACK,3,0", "BLUE,SILING,FRONT,10,4", "BLUE,JUNQI,FRONT,11,1");
+            Save("JUNQI_BAIBIANFANQI", "RED,JUNQI,FRONT,0,1", "RED,PAIZHANG,BACK,3,0", "BLUE,DILEI,FRONT,10,4", "BLUE,JUNQI,FRONT,11,1");
             Start("JUNQI_BAIBIANFANQI");
             Transform wheel = Commands.Find("Canvas/BianshenImage/WheelImage").transform;
             wheel.position = new Vector3(2f, 0f, 3f);
@@ -353,6 +353,8 @@ namespace Games.Tests.ArmyChess
             }
             Assert.Equal(2f, sum.x / wheel.childCount, 3);
             Assert.Equal(3f, sum.z / wheel.childCount, 3);
+            // The last flip leaves blue no move, but the end is judged on the transformed piece.
+            Assert.Null(GameOverTitle());
             Commands.Click("Canvas/BianshenImage/BianshenSureButton");
             Engine.Run(1f);
             string info = Find<Text>("Canvas/BianshenImage/BianshenInfo").text;
@@ -366,6 +368,7 @@ namespace Games.Tests.ArmyChess
             Assert.Contains(piece.GetRole() + ",FRONT,3,0;", File.ReadAllText(SavePath("JUNQI_BAIBIANFANQI")));
             Assert.EndsWith("|RED|BLUE|1|0|0|0|1", File.ReadAllText(SavePath("JUNQI_BAIBIANFANQI")));
             Assert.StartsWith("已选定角色: ", info);
+            Assert.Equal(piece.GetRole() == ROLE.DILEI ? "和棋" : "恭喜胜利！", GameOverTitle());
         }
 
         [Fact]
