@@ -1562,8 +1562,9 @@ public class ChessBoardScp : MonoBehaviour
 
     private void SetActive()
     {
-        // Input is open only when neither the menu nor the transform wheel is showing.
-        activeFlag = !(activeMenuFlag || activeBianshenFlag);
+        // Input is open only when neither the menu nor the transform wheel is showing, and no
+        // result or draw offer stands.
+        activeFlag = !(activeMenuFlag || activeBianshenFlag) && campWinner == PieceScp.CAMP.NONE;
     }
 
     public void SetMenuActive(bool flag)

@@ -226,6 +226,13 @@ namespace Games.Tests.ArmyChess
             Commands.Click("CanvasRate/LikeImage/SkipButton");
             Assert.False(Shown("CanvasRate/LikeImage"));
             Assert.Equal(1, StatisticScp.GetRateSkip());
+            // Opening and closing the menu over the result leaves the game over: the opponent does not play on.
+            Commands.Click("Canvas/MenuButton");
+            Commands.Click("Canvas/MenuImage/MenuSureButton");
+            Engine.Run(0.1f);
+            Thread.Sleep(1800);
+            Engine.Run(0.5f);
+            Assert.Equal(ROLE.SILING, PieceAt(11, 4).GetRole());
 
             int wins = StatisticScp.GetWin(GameStarterScp.GAMEMODE.JUNQI_JINGDIANFANQI);
             Commands.Click("Canvas/GameOverImage/GameOverSureButton");
