@@ -66,7 +66,8 @@ namespace ArmyChess
             }
 
             // 我要停下来了，我跑完这几格就停下来
-            for (var i = 0; i < UnityEngine.Random.Range(3, 6); ++i)
+            var steps = UnityEngine.Random.Range(3, 6);
+            for (var i = 0; i < steps; ++i)
             {
                 pieceList[needle].DeOutline();
 
@@ -132,12 +133,11 @@ namespace ArmyChess
                     float angle = -360f * i / count;
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
-                    // Positions are offsets from the world origin, not from center; only a single
-                    // piece uses center.
+                    // Positions are offsets from center on the wheel's plane, at height 1.
                     v3 = new UnityEngine.Vector3(
-                        r2 * UnityEngine.Mathf.Cos(angle),
+                        center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
-                        r3 * UnityEngine.Mathf.Sin(angle));
+                        center.z + r3 * UnityEngine.Mathf.Sin(angle));
                 }
                 else
                 {
@@ -145,9 +145,9 @@ namespace ArmyChess
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
                     v3 = new UnityEngine.Vector3(
-                        r2 * UnityEngine.Mathf.Cos(angle),
+                        center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
-                        r3 * UnityEngine.Mathf.Sin(angle));
+                        center.z + r3 * UnityEngine.Mathf.Sin(angle));
                 }
 
                 // 生成GameObject

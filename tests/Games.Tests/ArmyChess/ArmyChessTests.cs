@@ -107,6 +107,12 @@ namespace Games.Tests.ArmyChess
                 Assert.False(Shown("Canvas/MenuImage"));
                 Assert.Equal(mode != "JUNQI_RANGZIFANQI", Shown("Canvas/GameTitleImage"));
             }
+
+            // The rules page opens as well when the menu's button hides the menu before the menu's Start has run.
+            Assert.True(Engine.LoadScene("ArmyChess"));
+            Commands.Find("Canvas/MenuImage").SetActive(false);
+            Engine.Run(0.5f);
+            Assert.True(Shown(Rule2 + "MenuRule2SureButton"));
         }
 
         [Fact]
@@ -220,6 +226,13 @@ namespace Games.Tests.ArmyChess
             Commands.Click("CanvasRate/LikeImage/SkipButton");
             Assert.False(Shown("CanvasRate/LikeImage"));
             Assert.Equal(1, StatisticScp.GetRateSkip());
+            // Opening and closing the menu over the result leaves the game over: the opponent does not play on.
+            Commands.Click("Canvas/MenuButton");
+            Commands.Click("Canvas/MenuImage/MenuSureButton");
+            Engine.Run(0.1f);
+            Thread.Sleep(1800);
+            Engine.Run(0.5f);
+            Assert.Equal(ROLE.SILING, PieceAt(11, 4).GetRole());
 
             int wins = StatisticScp.GetWin(GameStarterScp.GAMEMODE.JUNQI_JINGDIANFANQI);
             Commands.Click("Canvas/GameOverImage/GameOverSureButton");
@@ -332,11 +345,23 @@ namespace Games.Tests.ArmyChess
         [Fact]
         public void AFlippedPaizhangTurnsIntoTheRoleTheWheelStopsOn()
         {
-            Save("JUNQI_BAIBIANFANQI", "RED,JUNQI,FRONT,0,1", "RED,PAIZHANG,BACK,3,0", "BLUE,SILING,FRONT,10,4", "BLUE,JUNQI,FRONT,11,1");
+            Save("JUNQI_BAIBIANFANQI", "RED,JUNQI,FRONT,0,1", "RED,PAIZHANG,BACK,3,0", "BLUE,DILEI,FRONT,10,4", "BLUE,JUNQI,FRONT,11,1");
             Start("JUNQI_BAIBIANFANQI");
+            Transform wheel = Commands.Find("Canvas/BianshenImage/WheelImage").transform;
+            wheel.position = new Vector3(2f, 0f, 3f);
             TapSquare(3, 0);
             Engine.Run(1f);
             Assert.True(Shown("Canvas/BianshenImage/WheelImage"));
+            // The roles lie round the wheel's centre, wherever the wheel is.
+            Vector3 sum = Vector3.zero;
+            foreach (Transform p in wheel)
+            {
+                sum += p.position;
+            }
+            Assert.Equal(2f, sum.x / wheel.childCount, 3);
+            Assert.Equal(3f, sum.z / wheel.childCount, 3);
+            // The last flip leaves blue no move, but the end is judged on the transformed piece.
+            Assert.Null(GameOverTitle());
             Commands.Click("Canvas/BianshenImage/BianshenSureButton");
             Engine.Run(1f);
             string info = Find<Text>("Canvas/BianshenImage/BianshenInfo").text;
@@ -350,6 +375,7 @@ namespace Games.Tests.ArmyChess
             Assert.Contains(piece.GetRole() + ",FRONT,3,0;", File.ReadAllText(SavePath("JUNQI_BAIBIANFANQI")));
             Assert.EndsWith("|RED|BLUE|1|0|0|0|1", File.ReadAllText(SavePath("JUNQI_BAIBIANFANQI")));
             Assert.StartsWith("已选定角色: ", info);
+            Assert.Equal(piece.GetRole() == ROLE.DILEI ? "和棋" : "恭喜胜利！", GameOverTitle());
         }
 
         [Fact]
@@ -414,12 +440,31 @@ namespace Games.Tests.ArmyChess
         }
 
         [Fact]
+        public void EachWorkerSearchesItsOwnCopyAndLeavesTheBoardAsItWas()
+        {
+            string saved = "RED,JUNQI,FRONT,0,1;RED,SILING,FRONT,5,0;RED,PAIZHANG,FRONT,5,4;BLUE,LIANZHANG,FRONT,6,0;BLUE,PAIZHANG,FRONT,10,4;BLUE,JUNQI,FRONT,11,1|RED|BLUE|0|0|0|0|1";
+            VirtualChessBoard board = new VirtualChessBoard(saved);
+            AI ai = new AI(board, CAMP.BLUE);
+            PieceAction pa = ai.NextStep(2);
+            Assert.Equal(PieceAction.ID.MOVE, pa.id);
+            Assert.Equal(saved, board.ToString());
+            Assert.True(ai.GetPieceActionUsage(0).T1 > 0);
+            Assert.True(ai.GetPieceActionUsage(1).T1 > 0);
+        }
+
+        [Fact]
         public void TheSaveStringReadsBackAsTheSameBoard()
         {
             string saved = "RED,JUNQI,FRONT,0,1;BLUE,ZHADAN,BACK,3,4;RED,GONGBING,FRONT,11,3|BLUE|RED|1|2|3|4|0";
             VirtualChessBoard board = new VirtualChessBoard(saved);
             Assert.Equal(saved, board.ToString());
             Assert.Equal(ROLE.ZHADAN, board.pieces[3, 4].role);
+            // A change into the other camp, taken back, leaves the board and its counts as they were.
+            board.ChangePiece(board.pieces[3, 4].Copy(), new VirtualPiece(CAMP.RED, ROLE.SILING, STATUS.BACK, new Vector2(3, 4)));
+            board.BackPice();
+            Assert.Equal(saved, board.ToString());
+            Assert.Equal(1, board.GetPieceNum(CAMP.BLUE, ROLE.ZHADAN));
+            Assert.Equal(0, board.GetPieceNum(CAMP.RED, ROLE.SILING));
             Assert.Equal("3_4", PieceScp.GetKey(3, 4));
             Assert.Equal(new[] { "3", "4" }, PieceScp.SplitKey(PieceScp.GetKey(3, 4)));
         }
