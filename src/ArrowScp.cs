@@ -62,14 +62,14 @@ public class ArrowScp : MonoBehaviour
     {
         this.chessBoardScp = chessBoard.GetComponent<ChessBoardScp>();
 
-        Direction tmpDirection = this.GetDirection(rowColFrom, rowColTo);
-        this.SetPosition(rowColFrom.x, rowColFrom.y, tmpDirection);
+        Direction direction = this.GetDirection(rowColFrom, rowColTo);
+        this.SetPosition(rowColFrom.x, rowColFrom.y, direction);
 
         // Throws KeyNotFoundException when the cells are not adjacent, since None has no texture.
-        string tmpPicture = this.texturePath[tmpDirection];
+        string picturePath = this.texturePath[direction];
 
         MeshRenderer mr = this.transform.GetComponent<MeshRenderer>();
-        mr.material.mainTexture = (Texture2D)Resources.Load(tmpPicture);
+        mr.material.mainTexture = (Texture2D)Resources.Load(picturePath);
     }
 
     private void SetPosition(int row, int col, Direction dir)

@@ -37,11 +37,11 @@ namespace ArmyChess
         void OnEnable()
         {
             GameObject[] gameObjectList = GameObject.FindGameObjectsWithTag("ChessBoard");
-            foreach(GameObject tmp in gameObjectList)
+            foreach(GameObject go in gameObjectList)
             {
-                if(tmp.name == "ChessBoard")
+                if(go.name == "ChessBoard")
                 {
-                    tmp.GetComponent<ChessBoardScp>().SetBianshenActive(true);
+                    go.GetComponent<ChessBoardScp>().SetBianshenActive(true);
                 }
             }
         }
@@ -49,11 +49,11 @@ namespace ArmyChess
         void OnDisable()
         {
             GameObject[] gameObjectList = GameObject.FindGameObjectsWithTag("ChessBoard");
-            foreach(GameObject tmp in gameObjectList)
+            foreach(GameObject go in gameObjectList)
             {
-                if(tmp.name == "ChessBoard")
+                if(go.name == "ChessBoard")
                 {
-                    tmp.GetComponent<ChessBoardScp>().SetBianshenActive(false);
+                    go.GetComponent<ChessBoardScp>().SetBianshenActive(false);
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace ArmyChess
         private GameStarterScp.GAMEMODE gameMode;
         private VoicePlayScp voicePlayScp;
 
-        private Transform menuStat2Image;
+        private Transform menuRule2Image;
         private MenuSureButtonScp menueSureButtonScp;
 
         // Use this for initialization
@@ -23,7 +23,7 @@ namespace ArmyChess
             gameMode = (GameStarterScp.GAMEMODE)System.Enum.Parse(typeof(GameStarterScp.GAMEMODE), PlayerPrefs.GetString("game_mode"));
             voicePlayScp = GameObject.Find("VoicePlay").GetComponent<VoicePlayScp>();
 
-            menuStat2Image = transform.parent;
+            menuRule2Image = transform.parent;
             menueSureButtonScp = GameObject.Find("MenuSureButton").GetComponent<MenuSureButtonScp>();
         }
 
@@ -31,7 +31,7 @@ namespace ArmyChess
         {
             StartCoroutine(voicePlayScp.PlayAudio_Touch());
 
-            menuStat2Image.gameObject.SetActive(false);
+            menuRule2Image.gameObject.SetActive(false);
 
             CanvasScp canvasScp = GameObject.Find("Canvas").GetComponent<CanvasScp>();
             // In JUNQI_RANGZIFANQI mode the game title is not shown when this page closes.

@@ -47,8 +47,7 @@ namespace ArmyChess
         private string GetStatName(PieceScp.ROLE role, int order)
         {
             string roleName = roleStatNameDict[role];
-            string statName = string.Format("{0}_{1}", roleName, order);
-            return statName;
+            return string.Format("{0}_{1}", roleName, order);
         }
 
         /// <summary>
@@ -56,12 +55,11 @@ namespace ArmyChess
         /// </summary>
         public void ClearStat()
         {
-            for (int i = 1; i <= 6; i++)
+            for (int i = 1; i <= maxNum; i++)
             {
                 foreach (KeyValuePair<PieceScp.ROLE, string> item in roleStatNameDict)
                 {
                     PieceScp.ROLE role = item.Key;
-                    string roleName = item.Value;
 
                     string statName = GetStatName(role, i);
                     Transform statTransform = transform.Find(statName);

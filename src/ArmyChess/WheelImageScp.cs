@@ -61,8 +61,7 @@ namespace ArmyChess
                 voicePlayScp.PlayAudio_Touch2();
 
                 // 等待
-                float seconds = 0.1f;
-                yield return new UnityEngine.WaitForSeconds(seconds);
+                yield return new UnityEngine.WaitForSeconds(0.1f);
             }
 
             // 我要停下来了，我跑完这几格就停下来
@@ -84,8 +83,7 @@ namespace ArmyChess
                 voicePlayScp.PlayAudio_Touch2();
 
                 // 等待
-                float seconds = 0.1f;
-                yield return new UnityEngine.WaitForSeconds(seconds);
+                yield return new UnityEngine.WaitForSeconds(0.1f);
             }
             var bianshenImageScp = UnityEngine.GameObject.Find("BianshenImage")
                 .GetComponent<BianshenImageScp>();
@@ -104,10 +102,10 @@ namespace ArmyChess
             var center = transform.position;
 
             // 圆形转盘，确定位置
-            UnityEngine.Vector3[] v = new UnityEngine.Vector3[4];
-            transform.GetComponent<UnityEngine.RectTransform>().GetWorldCorners(v);
-            float width = UnityEngine.Vector3.Distance(v[0], v[3]);
-            float height = UnityEngine.Vector3.Distance(v[0], v[1]);
+            UnityEngine.Vector3[] corners = new UnityEngine.Vector3[4];
+            transform.GetComponent<UnityEngine.RectTransform>().GetWorldCorners(corners);
+            float width = UnityEngine.Vector3.Distance(corners[0], corners[3]);
+            float height = UnityEngine.Vector3.Distance(corners[0], corners[1]);
             float r = 0.4f * UnityEngine.Mathf.Min(width, height);
             float r2 = r;
             float r3 = r * 0.7f;
@@ -121,10 +119,10 @@ namespace ArmyChess
                 var role = roleList[i];
 
                 // 计算转盘上棋子位置
-                UnityEngine.Vector3 v3;
+                UnityEngine.Vector3 position;
                 if (count == 1)
                 {
-                    v3 = center;
+                    position = center;
                 }
                 else if (count == 2)
                 {
@@ -134,7 +132,7 @@ namespace ArmyChess
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
                     // Positions are offsets from center on the wheel's plane, at height 1.
-                    v3 = new UnityEngine.Vector3(
+                    position = new UnityEngine.Vector3(
                         center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
                         center.z + r3 * UnityEngine.Mathf.Sin(angle));
@@ -144,7 +142,7 @@ namespace ArmyChess
                     float angle = -360f * i / count;
                     angle = angle / 360f * 2 * UnityEngine.Mathf.PI;
 
-                    v3 = new UnityEngine.Vector3(
+                    position = new UnityEngine.Vector3(
                         center.x + r2 * UnityEngine.Mathf.Cos(angle),
                         1f,
                         center.z + r3 * UnityEngine.Mathf.Sin(angle));
@@ -152,7 +150,7 @@ namespace ArmyChess
 
                 // 生成GameObject
                 var pTran = UnityEngine.Object.Instantiate(piecePrefab,
-                    v3, transform.rotation, transform);
+                    position, transform.rotation, transform);
                 pTran.GetComponent<PieceInUIScp>().InitParam(
                     camp, role, PieceScp.STATUS.FRONT, false, 1.0f);
 
@@ -190,9 +188,7 @@ namespace ArmyChess
         public AIScp.VirtualPiece GetPiece()
         {
             var p = pieceList[needle];
-            var c = p.GetCamp();
-            var r = p.GetRole();
-            return new AIScp.VirtualPiece(c, r, PieceScp.STATUS.FRONT,
+            return new AIScp.VirtualPiece(p.GetCamp(), p.GetRole(), PieceScp.STATUS.FRONT,
                 new UnityEngine.Vector2(0, 0));
         }
     }
