@@ -221,7 +221,7 @@ public class ChessBoardScp : MonoBehaviour
     public PieceScp.CAMP campWinner = PieceScp.CAMP.NONE;
     private bool isFirstStep = true;
 
-    private Transform[,] pieces = new Transform[12, 5];
+    private Transform[,] pieces = new Transform[VirtualChessBoard.rowNum, VirtualChessBoard.colNum];
 
     private bool AIRunFlag;
     private bool activeFlag = true;
@@ -964,11 +964,11 @@ public class ChessBoardScp : MonoBehaviour
         // BackPiece runs last, only once the other checks pass, because it changes the board.
         if (undoCntPlayer > 0 && virtualChessBoard.CanBackPiece() && BackPiece())
         {
-            int temp = undoCntPlayer - 1;
+            int undoCount = undoCntPlayer - 1;
 
-            undoCntPlayer = temp;
-            virtualChessBoard.undoCntPlayer = temp;
-            undoButtonScp.SetUndoCount(temp);
+            undoCntPlayer = undoCount;
+            virtualChessBoard.undoCntPlayer = undoCount;
+            undoButtonScp.SetUndoCount(undoCount);
 
             drawPieceActionCnt = 0;
 
@@ -1146,10 +1146,10 @@ public class ChessBoardScp : MonoBehaviour
         {
             if (vPiece.role == vPieceChoose.role)
             {
-                int row_tmp = (int)vPiece.rowCol.x;
-                int col_tmp = (int)vPiece.rowCol.y;
-                DestroyPiece(row_tmp, col_tmp);
-                virtualChessBoard.HandicapPiece(row_tmp, col_tmp);
+                int row = (int)vPiece.rowCol.x;
+                int col = (int)vPiece.rowCol.y;
+                DestroyPiece(row, col);
+                virtualChessBoard.HandicapPiece(row, col);
 
                 if (camp == PieceScp.CAMP.RED)
                 {
@@ -1190,7 +1190,6 @@ public class ChessBoardScp : MonoBehaviour
 
     public void DeAllPiecesOutline()
     {
-        Transform[,] pieces = this.pieces;
         Transform piece;
         for (int i = 0; i < pieces.GetLength(0); i++)
         {
@@ -1219,7 +1218,6 @@ public class ChessBoardScp : MonoBehaviour
 
     public bool HasPieceRolling()
     {
-        Transform[,] pieces = this.pieces;
         Transform piece;
         for (int i = 0; i < pieces.GetLength(0); i++)
         {
@@ -1292,36 +1290,36 @@ public class ChessBoardScp : MonoBehaviour
 
         float widthPicture = WidthScreen2Picture(widthScreen);
         float heightPicture = HeightScreen2Picture(heightScreen);
-        float tmp;
+        float center;
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < VirtualChessBoard.colNum; i++)
         {
-            tmp = originWidthPicture + i * 1f * intervalWidthPicture;
+            center = originWidthPicture + i * 1f * intervalWidthPicture;
             // A tap counts for a column only within 93.6 picture units of its centre; the space
             // between columns (249 apart) maps to no column and leaves col at -1.
-            if (widthPicture >= tmp - 93.6f && widthPicture <= tmp + 93.6f)
+            if (widthPicture >= center - 93.6f && widthPicture <= center + 93.6f)
             {
                 col = i;
                 break;
             }
         }
 
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < VirtualChessBoard.rowNum; i++)
         {
             if (i < 6)
             {
-                tmp = originHeightPicture + i * 1f * intervalHeight1Picture;
+                center = originHeightPicture + i * 1f * intervalHeight1Picture;
             }
             else
             {
                 // Rows 6 and up sit below the gap between the halves, so one fewer short interval
                 // is counted and the wider gap is added once instead; for example row 6 gives 240
                 // + 5*142.5 + 313 = 1265.5 picture units.
-                tmp = originHeightPicture + (i - 1) * 1f * intervalHeight1Picture + intervalHeight2Picture;
+                center = originHeightPicture + (i - 1) * 1f * intervalHeight1Picture + intervalHeight2Picture;
             }
             // Rows take a tighter band of 46.8 picture units either side; a tap outside every band
             // leaves row at -1, and Update then ignores the click.
-            if (heightPicture >= tmp - 46.8f && heightPicture <= tmp + 46.8f)
+            if (heightPicture >= center - 46.8f && heightPicture <= center + 46.8f)
             {
                 row = i;
                 break;
@@ -1457,12 +1455,12 @@ public class ChessBoardScp : MonoBehaviour
         // its pieces, the fallback branches give the rest to the other camp.
         int cntB = 0;
         int cntC = 0;
-        for (int row = 0; row < 12; row++)
+        for (int row = 0; row < VirtualChessBoard.rowNum; row++)
         {
-            for (int col = 0; col < 5; col++)
+            for (int col = 0; col < VirtualChessBoard.colNum; col++)
             {
                 // 行营
-                bool flag = false;
+                bool isXingyin = false;
                 if( row == 2 && col == 1 
                     || row == 2 && col == 3 
                     || row == 3 && col == 2
@@ -1475,10 +1473,10 @@ public class ChessBoardScp : MonoBehaviour
                     || row == 9 && col == 3
                 )
                 {
-                    flag = true;
+                    isXingyin = true;
                 }
 
-                if (flag)
+                if (isXingyin)
                 {
                     pieces[row, col] = null;
                 }
@@ -1555,9 +1553,9 @@ public class ChessBoardScp : MonoBehaviour
     /// Sets input directly; this overrides the combined menu and transform flags until one of them
     /// changes again.
     /// </summary>
-    public void SetActive(bool flag)
+    public void SetActive(bool active)
     {
-        activeFlag = flag;
+        activeFlag = active;
     }
 
     private void SetActive()
@@ -1567,15 +1565,15 @@ public class ChessBoardScp : MonoBehaviour
         activeFlag = !(activeMenuFlag || activeBianshenFlag) && campWinner == PieceScp.CAMP.NONE;
     }
 
-    public void SetMenuActive(bool flag)
+    public void SetMenuActive(bool active)
     {
-        activeMenuFlag = flag;
+        activeMenuFlag = active;
         SetActive();
     }
 
-    public void SetBianshenActive(bool flag)
+    public void SetBianshenActive(bool active)
     {
-        activeBianshenFlag = flag;
+        activeBianshenFlag = active;
         SetActive();
     }
 
