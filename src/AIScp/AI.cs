@@ -107,11 +107,11 @@ namespace AIScp
                 List<PieceAction> pieceActionListEx = new List<PieceAction>();
                 // Min keeps the range inside the list; with more threads than actions, trailing
                 // threads get an empty list.
-                int tmpNum = Math.Min(pieceActionNum, pieceActionCnt - pieceActionBegin);
-                if(pieceActionBegin + tmpNum <= comPieceActionList.Count)
+                int threadActionCnt = Math.Min(pieceActionNum, pieceActionCnt - pieceActionBegin);
+                if(pieceActionBegin + threadActionCnt <= comPieceActionList.Count)
                 {
-                    pieceActionListEx = comPieceActionList.GetRange(pieceActionBegin, tmpNum);
-                    pieceActionBegin += tmpNum;
+                    pieceActionListEx = comPieceActionList.GetRange(pieceActionBegin, threadActionCnt);
+                    pieceActionBegin += threadActionCnt;
                 }
 
                 // Each thread searches its own board copy, whose counters GetPieceActionUsage reads
@@ -143,17 +143,17 @@ namespace AIScp
             bestPa.id = PieceAction.ID.NONE;
 
             // Starting at float.MinValue lets any real score win the first comparison.
-            float bestEG = float.MinValue;
+            float bestEScore = float.MinValue;
 
             for(int threadID = 0; threadID < threadNum; ++threadID)
             {
                 PieceAction pa = this.pieceActionArr[threadID];
                 float pa_score = pa.GetEScore();
 
-                if(pa_score > bestEG)
+                if(pa_score > bestEScore)
                 {
                     bestPa = pa;
-                    bestEG = pa_score;
+                    bestEScore = pa_score;
                 }
             }
 
@@ -194,9 +194,7 @@ namespace AIScp
         public ToolsScp.Tuple<int, int> GetPieceActionUsage(int idx)
         {
             VirtualChessBoard vChessBoardTmp = this.vChessBoardArr[idx];
-            ToolsScp.Tuple<int, int> tmpTuple = new ToolsScp.Tuple<int, int>(vChessBoardTmp.pieceActionTotal, vChessBoardTmp.pieceActionUsage);
-
-            return tmpTuple;
+            return new ToolsScp.Tuple<int, int>(vChessBoardTmp.pieceActionTotal, vChessBoardTmp.pieceActionUsage);
         }
     }
 }
