@@ -12,7 +12,7 @@ namespace AIScp
         /// board. The table is symmetric top to bottom, so both camps get equal values on mirrored
         /// squares.
         /// </summary>
-        public static float[,] encampmentScore = new float[12, 5] {
+        public static float[,] encampmentScore = new float[rowNum, colNum] {
             { 0.0f, 3.0f, 0.0f, 3.0f, 0.0f },
             { 0.2f, 0.0f, 0.0f, 0.0f, 0.2f },
             { 0.0f, 4.0f, 0.1f, 4.0f, 0.0f },
@@ -1432,23 +1432,21 @@ namespace AIScp
                 return new PieceAction { id = PieceAction.ID.NONE, camp = camp };
             }
 
-            DateTime beginTme = DateTime.Now;
             int searchNextStepDepth = 4;
             PieceActionTree pieceActionTree = new PieceActionTree();
             PieceActionNode root = pieceActionTree.nodeRoot;
 
             SearchBestStepTree(camp, 0, searchNextStepDepth, float.MinValue, float.MaxValue, true, endTime, root, pieceActionList, true);
-            DateTime endTime3 = DateTime.Now;
+            DateTime searchEndTime = DateTime.Now;
 
             PieceActionNode bestNode = null;
 
             // The refinement loop is limited to one second after the main tree search finishes, no
             // matter what endTime says.
-            DateTime endTime1 = endTime3.AddSeconds(1);
+            DateTime refineEndTime = searchEndTime.AddSeconds(1);
             float maxEScore = float.MinValue;
-            int testCountBegin = root.children.Count;
             List<PieceActionNode> rebackNodeList = new List<PieceActionNode>();
-            foreach (PieceActionNode oldNode in root.GetBestChildren(testCountBegin))
+            foreach (PieceActionNode oldNode in root.GetBestChildren(root.children.Count))
             {
                 #region 叶子分支
                 List<PieceActionNode> deepestBranch = oldNode.GetBestBranch();
@@ -1568,7 +1566,7 @@ namespace AIScp
                 }
                 #endregion
 
-                if (endTime1.Subtract(DateTime.Now).TotalMilliseconds < 0)
+                if (refineEndTime.Subtract(DateTime.Now).TotalMilliseconds < 0)
                 {
                     break;
                 }
@@ -1583,7 +1581,6 @@ namespace AIScp
                 }
             }
 
-            DateTime endTime4 = DateTime.Now;
             // If no child was chosen, for example when every score is float.MinValue, the root's
             // best child is used.
             if (bestNode == null)
@@ -1781,14 +1778,14 @@ namespace AIScp
             VirtualPiece pieceFrom = pieces[rowFrom, colFrom];
             PieceScp.ROLE roleFrom = pieceFrom.role;
             Dictionary<string, int> searchedRowColDict = new Dictionary<string, int>();   // 已经遍历过的key
-            return SearchDitieRoute2XX(roleFrom, rowFrom, colFrom, rowFrom, colFrom, rowTo, colTo, searchedRowColDict);
+            return SearchDitieRoute(roleFrom, rowFrom, colFrom, rowFrom, colFrom, rowTo, colTo, searchedRowColDict);
         }
 
         /// <summary>
         /// searchedRowColDict is shared across all branches, so each square is entered at most once
         /// per search. A square that failed along one branch is not tried again along another.
         /// </summary>
-        private List<Vector2Int> SearchDitieRoute2XX(PieceScp.ROLE role, int rowPre, int colPre, int rowCur, int colCur,
+        private List<Vector2Int> SearchDitieRoute(PieceScp.ROLE role, int rowPre, int colPre, int rowCur, int colCur,
             int rowTo, int colTo, Dictionary<string, int> searchedRowColDict)
         {
             // 走向目的地的途中必须搜索过的点
@@ -1834,7 +1831,7 @@ namespace AIScp
                     continue;
                 }
                 // 递归
-                List<Vector2Int> pointListSub = SearchDitieRoute2XX(role, rowCur, colCur, rowNext, colNext, rowTo, colTo,
+                List<Vector2Int> pointListSub = SearchDitieRoute(role, rowCur, colCur, rowNext, colNext, rowTo, colTo,
                     searchedRowColDict);
                 if (pointListSub.Count > 0)
                 {
@@ -2484,33 +2481,33 @@ namespace AIScp
                 pieceFrontNumOtherDict[PieceScp.ROLE.ZHADAN] = pieceFrontOtherNumAdd;
             }
 
+            int allNumOwn = 0;
+            int allNumOther = 0;
+            foreach (PieceScp.ROLE role in roleArr)
+            {
+                allNumOwn += pieceNumOwnDict[role];
+                allNumOther += pieceNumOtherDict[role];
+            }
+            allNumOwn += pieceNumOwnDict[PieceScp.ROLE.ZHADAN];
+            allNumOwn += pieceNumOwnDict[PieceScp.ROLE.DILEI];
+            allNumOwn += pieceNumOwnDict[PieceScp.ROLE.JUNQI];
+            allNumOther += pieceNumOtherDict[PieceScp.ROLE.ZHADAN];
+            allNumOther += pieceNumOtherDict[PieceScp.ROLE.DILEI];
+            allNumOther += pieceNumOtherDict[PieceScp.ROLE.JUNQI];
+
             int allFrontNumOwn = 0;
             int allFrontNumOther = 0;
             foreach (PieceScp.ROLE role in roleArr)
             {
-                allFrontNumOwn += pieceNumOwnDict[role];
-                allFrontNumOther += pieceNumOtherDict[role];
+                allFrontNumOwn += pieceFrontNumOwnDict[role];
+                allFrontNumOther += pieceFrontNumOtherDict[role];
             }
-            allFrontNumOwn += pieceNumOwnDict[PieceScp.ROLE.ZHADAN];
-            allFrontNumOwn += pieceNumOwnDict[PieceScp.ROLE.DILEI];
-            allFrontNumOwn += pieceNumOwnDict[PieceScp.ROLE.JUNQI];
-            allFrontNumOther += pieceNumOtherDict[PieceScp.ROLE.ZHADAN];
-            allFrontNumOther += pieceNumOtherDict[PieceScp.ROLE.DILEI];
-            allFrontNumOther += pieceNumOtherDict[PieceScp.ROLE.JUNQI];
+            allFrontNumOwn += pieceFrontNumOwnDict[PieceScp.ROLE.ZHADAN];
+            allFrontNumOwn += pieceFrontNumOwnDict[PieceScp.ROLE.DILEI];
+            allFrontNumOther += pieceFrontNumOtherDict[PieceScp.ROLE.ZHADAN];
+            allFrontNumOther += pieceFrontNumOtherDict[PieceScp.ROLE.DILEI];
 
-            int allBehindNumOwn = 0;
-            int allBehindNumOther = 0;
-            foreach (PieceScp.ROLE role in roleArr)
-            {
-                allBehindNumOwn += pieceFrontNumOwnDict[role];
-                allBehindNumOther += pieceFrontNumOtherDict[role];
-            }
-            allBehindNumOwn += pieceFrontNumOwnDict[PieceScp.ROLE.ZHADAN];
-            allBehindNumOwn += pieceFrontNumOwnDict[PieceScp.ROLE.DILEI];
-            allBehindNumOther += pieceFrontNumOtherDict[PieceScp.ROLE.ZHADAN];
-            allBehindNumOther += pieceFrontNumOtherDict[PieceScp.ROLE.DILEI];
-
-            return allFrontNumOwn - allFrontNumOther;
+            return allNumOwn - allNumOther;
         }
 
         // 杀子数目 + 获得子力加权 + 营地加权 + 来回对走加权 + 回捞加权
@@ -2840,14 +2837,14 @@ namespace AIScp
                 // 随机选子
                 System.Random roleRandom = new System.Random();
 
-                int indexRow = roleRandom.Next(0, pieceRowColList.Count);
-                int row = pieceRowColList[indexRow].x;
-                int col = pieceRowColList[indexRow].y;
+                int indexPiece = roleRandom.Next(0, pieceRowColList.Count);
+                int row = pieceRowColList[indexPiece].x;
+                int col = pieceRowColList[indexPiece].y;
                 List<PieceAction> pieceActionList = GenPieceAction(row, col);
                 if (pieceActionList.Count > 0)
                 {
-                    int indexCol = roleRandom.Next(0, pieceActionList.Count);
-                    return pieceActionList[indexCol];
+                    int indexAction = roleRandom.Next(0, pieceActionList.Count);
+                    return pieceActionList[indexAction];
                 }
             }
             return null;
@@ -2889,19 +2886,19 @@ namespace AIScp
                         {
                             int rowTgt = (int)rowColTarget.x;
                             int colTgt = (int)rowColTarget.y;
-                            PieceAction pieceAction1 = new PieceAction();
-                            pieceAction1.id = PieceAction.ID.MOVE;
-                            pieceAction1.camp = camp;
-                            pieceAction1.role = piece.role;
-                            pieceAction1.status = PieceScp.STATUS.FRONT;
-                            pieceAction1.move = new Vector4(row, col, rowTgt, colTgt);
+                            PieceAction pieceActionMove = new PieceAction();
+                            pieceActionMove.id = PieceAction.ID.MOVE;
+                            pieceActionMove.camp = camp;
+                            pieceActionMove.role = piece.role;
+                            pieceActionMove.status = PieceScp.STATUS.FRONT;
+                            pieceActionMove.move = new Vector4(row, col, rowTgt, colTgt);
                             if (pieces[rowTgt, colTgt] != null)
                             {
-                                pieceActionListKillSame.Add(pieceAction1);
+                                pieceActionListKillSame.Add(pieceActionMove);
                             }
                             else
                             {
-                                pieceActionListMove.Add(pieceAction1);
+                                pieceActionListMove.Add(pieceActionMove);
                             }
                         }
                     }
@@ -2933,12 +2930,12 @@ namespace AIScp
                 {
                     int rowTgt = (int)rowColTarget.x;
                     int colTgt = (int)rowColTarget.y;
-                    PieceAction pieceAction1 = new PieceAction();
-                    pieceAction1.id = PieceAction.ID.MOVE;
-                    pieceAction1.camp = piece.camp;
-                    pieceAction1.role = piece.role;
-                    pieceAction1.move = new Vector4(row, col, rowTgt, colTgt);
-                    pieceActionList.Add(pieceAction1);
+                    PieceAction pieceActionMove = new PieceAction();
+                    pieceActionMove.id = PieceAction.ID.MOVE;
+                    pieceActionMove.camp = piece.camp;
+                    pieceActionMove.role = piece.role;
+                    pieceActionMove.move = new Vector4(row, col, rowTgt, colTgt);
+                    pieceActionList.Add(pieceActionMove);
                 }
             }
             return pieceActionList;
@@ -2965,18 +2962,18 @@ namespace AIScp
                     VirtualPiece pieceTgt = pieces[rowTgt, colTgt];
                     if (pieceTgt != null)
                     {
-                        PieceAction pieceAction1 = new PieceAction();
-                        pieceAction1.id = PieceAction.ID.MOVE;
-                        pieceAction1.camp = camp;
-                        pieceAction1.role = piece.role;
-                        pieceAction1.move = new Vector4(row, col, rowTgt, colTgt);
+                        PieceAction pieceActionMove = new PieceAction();
+                        pieceActionMove.id = PieceAction.ID.MOVE;
+                        pieceActionMove.camp = camp;
+                        pieceActionMove.role = piece.role;
+                        pieceActionMove.move = new Vector4(row, col, rowTgt, colTgt);
                         if (piece.role == pieceTgt.role)
                         {
-                            pieceActionListKillSame.Add(pieceAction1);
+                            pieceActionListKillSame.Add(pieceActionMove);
                         }
                         else
                         {
-                            pieceActionListKill.Add(pieceAction1);
+                            pieceActionListKill.Add(pieceActionMove);
                         }
                     }
                 }
@@ -2984,9 +2981,9 @@ namespace AIScp
             List<PieceAction> pieceActionList = new List<PieceAction>();
             pieceActionList.AddRange(pieceActionListKill);
             pieceActionList.AddRange(pieceActionListKillSame);
-            PieceAction pieceActionX = new PieceAction();
-            pieceActionX.id = PieceAction.ID.NONE;
-            pieceActionList.Add(pieceActionX);
+            PieceAction pieceActionNone = new PieceAction();
+            pieceActionNone.id = PieceAction.ID.NONE;
+            pieceActionList.Add(pieceActionNone);
             return pieceActionList;
         }
 
@@ -3018,13 +3015,13 @@ namespace AIScp
                     Vector2 rowColNeighbour = routeList[0];
                     int rowNeighbour = (int)rowColNeighbour.x;
                     int colNeighbour = (int)rowColNeighbour.y;
-                    PieceAction pieceAction1 = new PieceAction();
-                    pieceAction1.id = PieceAction.ID.MOVE;
-                    pieceAction1.move = new Vector4(rowOwn, colOwn, rowNeighbour, colNeighbour);
-                    pieceAction1.camp = campTgtOther;
-                    pieceAction1.role = pieceOwn.role;
-                    pieceAction1.status = pieceOwn.status;
-                    pieceActionList.Add(pieceAction1);
+                    PieceAction pieceActionMove = new PieceAction();
+                    pieceActionMove.id = PieceAction.ID.MOVE;
+                    pieceActionMove.move = new Vector4(rowOwn, colOwn, rowNeighbour, colNeighbour);
+                    pieceActionMove.camp = campTgtOther;
+                    pieceActionMove.role = pieceOwn.role;
+                    pieceActionMove.status = pieceOwn.status;
+                    pieceActionList.Add(pieceActionMove);
                 }
             }
             return pieceActionList;
@@ -3037,7 +3034,7 @@ namespace AIScp
         /// </summary>
         public Dictionary<PieceAction.ID2, List<PieceAction>> DividePieceAction(List<PieceAction> pieceActionList, PieceScp.CAMP camp)
         {
-            float pieceDraw = EvaluatePieceAdvantage(camp);
+            float pieceAdvantage = EvaluatePieceAdvantage(camp);
             Dictionary<PieceAction.ID2, List<PieceAction>> dividedPieceAction = new Dictionary<PieceAction.ID2, List<PieceAction>>();
 
             // 初始化数据
@@ -3057,7 +3054,7 @@ namespace AIScp
                 // 通过 EvaluatePieceAdvantage 判断 DRAW 是 TAIL 还是 KILL
                 if (id2 == PieceAction.ID2.DRAW)
                 {
-                    if (pieceDraw >= 0)
+                    if (pieceAdvantage >= 0)
                     {
                         id2 = PieceAction.ID2.KILL;
                     }
@@ -3158,10 +3155,10 @@ namespace AIScp
                 ChessBoardScp.ENCAMPMENT encampment = ChessBoardScp.GetEncampment(row, col);
 
                 // 大营地
-                bool isInHomeCamp = true;
+                bool isOffBaseRow = true;
                 if (row == 0 || row == 11)
                 {
-                    isInHomeCamp = false;
+                    isOffBaseRow = false;
                 }
 
                 if (piece.camp == camp && piece.status == PieceScp.STATUS.FRONT)
@@ -3183,7 +3180,7 @@ namespace AIScp
                                 }
                                 else
                                 {
-                                    bool hasFrontPieceNeighbour = false;
+                                    bool hasEmptyCampNeighbour = false;
                                     foreach (Vector2 rowColNeighbourNeighbour in rowColNeighbourNeighbourList)
                                     {
                                         int rowNeighbourNeighbour = (int)rowColNeighbourNeighbour.x;
@@ -3194,11 +3191,11 @@ namespace AIScp
                                         {
                                             if (encampmentNeighbourNeighbour == ChessBoardScp.ENCAMPMENT.XINGYIN || encampmentNeighbourNeighbour == ChessBoardScp.ENCAMPMENT.KONG)
                                             {
-                                                hasFrontPieceNeighbour = true;
+                                                hasEmptyCampNeighbour = true;
                                             }
                                         }
                                     }
-                                    if (!hasFrontPieceNeighbour)
+                                    if (!hasEmptyCampNeighbour)
                                     {
                                         pieceList1.Add(pieceNeighbour);
                                     }
@@ -3226,11 +3223,11 @@ namespace AIScp
                             break;
                         }
                     }
-                    if (!hasFrontPieceNeighbour && isInHomeCamp)
+                    if (!hasFrontPieceNeighbour && isOffBaseRow)
                     {
                         pieceList3.Add(piece);
                     }
-                    else if (isInHomeCamp)
+                    else if (isOffBaseRow)
                     {
                         pieceList4.Add(piece);
                     } else
@@ -3297,13 +3294,13 @@ namespace AIScp
         {
             Dictionary<PieceScp.CAMP, Dictionary<PieceScp.ROLE, Dictionary<PieceScp.STATUS, int>>> retDict
                 = new Dictionary<PieceScp.CAMP, Dictionary<PieceScp.ROLE, Dictionary<PieceScp.STATUS, int>>>();
-            foreach (KeyValuePair<PieceScp.CAMP, Dictionary<PieceScp.ROLE, int>> pair0 in pieceTotleNum)
+            foreach (KeyValuePair<PieceScp.CAMP, Dictionary<PieceScp.ROLE, int>> campPair in pieceTotleNum)
             {
-                var camp = pair0.Key;
-                foreach (KeyValuePair<PieceScp.ROLE, int> pair1 in pair0.Value)
+                var camp = campPair.Key;
+                foreach (KeyValuePair<PieceScp.ROLE, int> rolePair in campPair.Value)
                 {
-                    var role = pair1.Key;
-                    var num = pair1.Value;
+                    var role = rolePair.Key;
+                    var num = rolePair.Value;
                     if (!retDict.ContainsKey(camp))
                     {
                         retDict[camp] = new Dictionary<PieceScp.ROLE, Dictionary<PieceScp.STATUS, int>>();
@@ -3339,11 +3336,9 @@ namespace AIScp
             string campPlayerStr = campPlayer.ToString();
             string campAIStr = campAI.ToString();
 
-            string retStr = string.Join(";", pieceList.ToArray()) + "|" + campPlayerStr + "|" + campAIStr
+            return string.Join(";", pieceList.ToArray()) + "|" + campPlayerStr + "|" + campAIStr
                 + "|" + bianshengCntRed + "|" + bianshengCntBlue
                 + "|" + rangziCntRed + "|" + rangziCntBlue + "|" + undoCntPlayer;
-
-            return retStr;
         }
     }   
 }
