@@ -120,37 +120,37 @@ namespace home
         /// </summary>
         public static void RecordWin(GameStarterScp.GAMEMODE gameMode)
         {
-            string key1 = GetKey(gameMode, STATCATE.WIN);
-            string key2 = GetKey(gameMode, STATCATE.WINSTREAKNOW);
-            string key3 = GetKey(gameMode, STATCATE.WINSTREAKHIS);
-            if (stat.ContainsKey(key1))
+            string winKey = GetKey(gameMode, STATCATE.WIN);
+            string streakKey = GetKey(gameMode, STATCATE.WINSTREAKNOW);
+            string bestStreakKey = GetKey(gameMode, STATCATE.WINSTREAKHIS);
+            if (stat.ContainsKey(winKey))
             {
-                stat[key1] = stat[key1] + 1;
+                stat[winKey] = stat[winKey] + 1;
             }
             else
             {
-                stat[key1] = 1;
+                stat[winKey] = 1;
             }
-            if (stat.ContainsKey(key2))
+            if (stat.ContainsKey(streakKey))
             {
-                stat[key2] = stat[key2] + 1;
+                stat[streakKey] = stat[streakKey] + 1;
             }
             else
             {
-                stat[key2] = 1;
+                stat[streakKey] = 1;
             }
             // On the first recorded win the best streak starts at 1, matching the current streak
             // just set. A draw or a loss sets the current streak back to 0.
-            if (stat.ContainsKey(key3))
+            if (stat.ContainsKey(bestStreakKey))
             {
-                if (stat[key2] > stat[key3])
+                if (stat[streakKey] > stat[bestStreakKey])
                 {
-                    stat[key3] = stat[key2];
+                    stat[bestStreakKey] = stat[streakKey];
                 }
             }
             else
             {
-                stat[key3] = 1;
+                stat[bestStreakKey] = 1;
             }
             Save();
         }
