@@ -41,14 +41,12 @@ namespace home
             // A missing file leaves the dictionary empty and every getter returns 0.
             if (File.Exists(filePath))
             {
-                string decStr = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
-                Decode(decStr);
+                Decode(File.ReadAllText(filePath, System.Text.Encoding.UTF8));
             }
         }
         public static void Save()
         {
-            string encStr = Encode();
-            File.WriteAllText(filePath, encStr, System.Text.Encoding.UTF8);
+            File.WriteAllText(filePath, Encode(), System.Text.Encoding.UTF8);
         }
         /// <summary>
         /// With an empty dictionary this returns an empty string, which Save writes as an empty
@@ -59,11 +57,9 @@ namespace home
             List<string> strList = new List<string>();
             foreach (var item in stat)
             {
-                string str = string.Format("{0}:{1}", item.Key, item.Value);
-                strList.Add(str);
+                strList.Add(string.Format("{0}:{1}", item.Key, item.Value));
             }
-            string result = string.Join(";", strList.ToArray());
-            return result;
+            return string.Join(";", strList.ToArray());
         }
         /// <summary>
         /// Entries are merged into the existing dictionary rather than replacing it. Reading back
@@ -93,8 +89,7 @@ namespace home
             {
                 keyList.Add(item.ToString());
             }
-            string result = string.Join("_", keyList.ToArray());
-            return result;
+            return string.Join("_", keyList.ToArray());
         }
         public static void RecordGameClick(GameStarterScp.GAMEMODE gameMode)
         {
