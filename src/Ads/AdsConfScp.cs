@@ -125,21 +125,21 @@ namespace Ads
         /// </summary>
         private static string GetKey(params object[] args)
         {
-            List<string> ret = new List<string>();
-            foreach(object a in args)
+            List<string> parts = new List<string>();
+            foreach(object arg in args)
             {
                 // Null arguments are dropped instead of written as empty segments. Because of
                 // this, a null and a missing argument produce the same key, and (A, null, B)
                 // matches (A, B).
-                if (a == null)
+                if (arg == null)
                 {
                     continue;
                 }
 
-                ret.Add(a.ToString());
+                parts.Add(arg.ToString());
             }
 
-            return string.Join("|", ret.ToArray());
+            return string.Join("|", parts.ToArray());
         }
 
         /// <summary>
