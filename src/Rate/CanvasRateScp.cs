@@ -90,8 +90,8 @@ namespace Rate
             AppEntryScp.Platform platform = (AppEntryScp.Platform)Enum.Parse(typeof(AppEntryScp.Platform), PlayerPrefs.GetString("platform"));
             if (platform == AppEntryScp.Platform.IOS)
             {
-                int rateInnerTime = StatisticScp.GetRateInner();
-                if (rateInnerTime > 3) {
+                int rateInnerCount = StatisticScp.GetRateInner();
+                if (rateInnerCount > 3) {
                     return false;
                 }
                 int rateTimeInterval = StatisticScp.GetRateTimeInterval();
@@ -104,9 +104,9 @@ namespace Rate
             }
             else if (platform == AppEntryScp.Platform.ANDROID)
             {
-                int rateOuterTime = StatisticScp.GetRateOuter();
-                int commentTime = StatisticScp.GetComment();
-                if (rateOuterTime > 0 || commentTime > 0) {
+                int rateOuterCount = StatisticScp.GetRateOuter();
+                int commentCount = StatisticScp.GetComment();
+                if (rateOuterCount > 0 || commentCount > 0) {
                     return false;
                 }
                 int rateTimeInterval = StatisticScp.GetRateTimeInterval();

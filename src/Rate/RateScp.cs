@@ -68,8 +68,8 @@ namespace Rate
         /// </summary>
         public static bool CanShowInnerRate()
         {
-            int rateInnerTime = StatisticScp.GetRateInner();
-            if (rateInnerTime > 3) {
+            int rateInnerCount = StatisticScp.GetRateInner();
+            if (rateInnerCount > 3) {
                 return false;
             }
             int rateTimeInterval = StatisticScp.GetRateTimeInterval();
@@ -84,8 +84,8 @@ namespace Rate
         /// </summary>
         public static bool CanShowOuterRate()
         {
-            int rateOuterTime = StatisticScp.GetRateOuter();
-            if (rateOuterTime > 0)
+            int rateOuterCount = StatisticScp.GetRateOuter();
+            if (rateOuterCount > 0)
             {
                 return false;
             }
