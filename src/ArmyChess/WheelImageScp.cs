@@ -58,7 +58,7 @@ namespace ArmyChess
                 pieceList[needle].AddOutline();
 
                 // 播放滚动声音
-                voicePlayScp.PlayAudio_Touch2();
+                voicePlayScp.PlayAudio_TouchOneShot();
 
                 // 等待
                 float seconds = 0.1f;
@@ -81,7 +81,7 @@ namespace ArmyChess
                 pieceList[needle].AddOutline();
 
                 // 播放滚动声音
-                voicePlayScp.PlayAudio_Touch2();
+                voicePlayScp.PlayAudio_TouchOneShot();
 
                 // 等待
                 float seconds = 0.1f;

@@ -62,7 +62,7 @@ namespace AudioControl
 
         /// <summary>
         /// Interrupts whatever is playing. Assigning clip replaces the shared source's clip, unlike
-        /// PlayAudio_Touch2.
+        /// PlayAudio_TouchOneShot.
         /// </summary>
         public IEnumerator PlayAudio_Touch()
         {
@@ -74,7 +74,7 @@ namespace AudioControl
         /// <summary>
         /// PlayOneShot overlays the tap without stopping or replacing the current clip.
         /// </summary>
-        public void PlayAudio_Touch2()
+        public void PlayAudio_TouchOneShot()
         {
             audioSource.PlayOneShot(acTouch);
         }
