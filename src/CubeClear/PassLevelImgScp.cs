@@ -10,7 +10,7 @@ namespace CubeClear
         // Use this for initialization
         void Start()
         {
-            Language.LanguageBase.SetLanguage_RawImage2(transform);
+            Language.LanguageBase.SetLanguage_RawImage(transform);
         }
 
         public void HideAfterWhile()

@@ -33,7 +33,7 @@ namespace CubeClear
         }
         public void ShowPraise(PraiseType praiseType)
         {
-            Language.LanguageBase.SetLanguage_RawImage2(transform, praiseType.ToString());
+            Language.LanguageBase.SetLanguage_RawImage(transform, praiseType.ToString());
             gameObject.SetActive(true);
             // A new praise cancels the running fade. The restarted fade sets alpha back to 1 on
             // its first step, so each praise shows for a full second.

@@ -48,7 +48,7 @@ namespace CubeClear
 			// The root image is optional, but RecoverHide and the fade read it, so those need a
 			// RawImage on this object.
 			if (GetComponent<RawImage> () != null) {
-				Language.LanguageBase.SetLanguage_RawImage2(transform);
+				Language.LanguageBase.SetLanguage_RawImage(transform);
 				colorAlpha = GetComponent<RawImage> ().color.a;
 			}
 			if (GetComponent<Text> () != null) {

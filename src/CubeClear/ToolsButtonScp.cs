@@ -125,7 +125,7 @@ namespace CubeClear
 				toolsRefreshSureButton.gameObject.SetActive (false);
 				break;
 			case ToolsType.TOOLS_GIFT:
-				Language.LanguageBase.SetLanguage_RawImage2(transform.Find("Img"));
+				Language.LanguageBase.SetLanguage_RawImage(transform.Find("Img"));
 				toolsGiftImgScp = t.Find ("ToolsGiftImg").GetComponent<ToolsGiftImgScp> ();
 				toolsGiftImgScp.gameObject.SetActive (false);
 				break;

@@ -119,13 +119,5 @@ namespace Language
                 t.GetComponent<RawImage>().texture = (Texture)Resources.Load(value);
             }
         }
-
-        /// <summary>
-        /// The same as SetLanguage_RawImage; the CubeClear scripts call it by this name.
-        /// </summary>
-        public static void SetLanguage_RawImage2(this Transform t, string key = null)
-        {
-            SetLanguage_RawImage(t, key);
-        }
     }
 }
