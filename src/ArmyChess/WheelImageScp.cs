@@ -58,7 +58,7 @@ namespace ArmyChess
                 pieceList[needle].AddOutline();
 
                 // 播放滚动声音
-                voicePlayScp.PlayAudio_Touch2();
+                voicePlayScp.PlayAudio_TouchOneShot();
 
                 // 等待
                 yield return new UnityEngine.WaitForSeconds(0.1f);
@@ -80,7 +80,7 @@ namespace ArmyChess
                 pieceList[needle].AddOutline();
 
                 // 播放滚动声音
-                voicePlayScp.PlayAudio_Touch2();
+                voicePlayScp.PlayAudio_TouchOneShot();
 
                 // 等待
                 yield return new UnityEngine.WaitForSeconds(0.1f);

@@ -41,14 +41,12 @@ namespace home
             // A missing file leaves the dictionary empty and every getter returns 0.
             if (File.Exists(filePath))
             {
-                string decStr = File.ReadAllText(filePath, System.Text.Encoding.UTF8);
-                Decode(decStr);
+                Decode(File.ReadAllText(filePath, System.Text.Encoding.UTF8));
             }
         }
         public static void Save()
         {
-            string encStr = Encode();
-            File.WriteAllText(filePath, encStr, System.Text.Encoding.UTF8);
+            File.WriteAllText(filePath, Encode(), System.Text.Encoding.UTF8);
         }
         /// <summary>
         /// With an empty dictionary this returns an empty string, which Save writes as an empty
@@ -59,11 +57,9 @@ namespace home
             List<string> strList = new List<string>();
             foreach (var item in stat)
             {
-                string str = string.Format("{0}:{1}", item.Key, item.Value);
-                strList.Add(str);
+                strList.Add(string.Format("{0}:{1}", item.Key, item.Value));
             }
-            string result = string.Join(";", strList.ToArray());
-            return result;
+            return string.Join(";", strList.ToArray());
         }
         /// <summary>
         /// Entries are merged into the existing dictionary rather than replacing it. Reading back
@@ -93,8 +89,7 @@ namespace home
             {
                 keyList.Add(item.ToString());
             }
-            string result = string.Join("_", keyList.ToArray());
-            return result;
+            return string.Join("_", keyList.ToArray());
         }
         public static void RecordGameClick(GameStarterScp.GAMEMODE gameMode)
         {
@@ -120,37 +115,37 @@ namespace home
         /// </summary>
         public static void RecordWin(GameStarterScp.GAMEMODE gameMode)
         {
-            string key1 = GetKey(gameMode, STATCATE.WIN);
-            string key2 = GetKey(gameMode, STATCATE.WINSTREAKNOW);
-            string key3 = GetKey(gameMode, STATCATE.WINSTREAKHIS);
-            if (stat.ContainsKey(key1))
+            string winKey = GetKey(gameMode, STATCATE.WIN);
+            string streakKey = GetKey(gameMode, STATCATE.WINSTREAKNOW);
+            string bestStreakKey = GetKey(gameMode, STATCATE.WINSTREAKHIS);
+            if (stat.ContainsKey(winKey))
             {
-                stat[key1] = stat[key1] + 1;
+                stat[winKey] = stat[winKey] + 1;
             }
             else
             {
-                stat[key1] = 1;
+                stat[winKey] = 1;
             }
-            if (stat.ContainsKey(key2))
+            if (stat.ContainsKey(streakKey))
             {
-                stat[key2] = stat[key2] + 1;
+                stat[streakKey] = stat[streakKey] + 1;
             }
             else
             {
-                stat[key2] = 1;
+                stat[streakKey] = 1;
             }
             // On the first recorded win the best streak starts at 1, matching the current streak
             // just set. A draw or a loss sets the current streak back to 0.
-            if (stat.ContainsKey(key3))
+            if (stat.ContainsKey(bestStreakKey))
             {
-                if (stat[key2] > stat[key3])
+                if (stat[streakKey] > stat[bestStreakKey])
                 {
-                    stat[key3] = stat[key2];
+                    stat[bestStreakKey] = stat[streakKey];
                 }
             }
             else
             {
-                stat[key3] = 1;
+                stat[bestStreakKey] = 1;
             }
             Save();
         }
