@@ -14,24 +14,23 @@ namespace CubeClear
         }
         private void OnEnable()
         {
-            var _rawImgComp = GetComponent<RawImage>();
+            var img = GetComponent<RawImage>();
             // Resets alpha, which the last fade left near zero.
-            _rawImgComp.color = new Color(_rawImgComp.color.r, _rawImgComp.color.g, _rawImgComp.color.b, 1);
+            img.color = new Color(img.color.r, img.color.g, img.color.b, 1);
             StartCoroutine(HideAfterWhileCortoutin(1.5f));
         }
         IEnumerator HideAfterWhileCortoutin(float seconds)
         {
-            var _angle1 = 0.0f;
-            var _img1 = gameObject.GetComponent<RawImage>();
+            var theta = 0.0f;
+            var img = gameObject.GetComponent<RawImage>();
             // Cosine from 0 to half pi eases alpha from 1 down to 0.
-            while (_angle1 < 1.5707964f)
+            while (theta < Mathf.PI / 2)
             {
-                var _v1 = Mathf.Cos(_angle1);
-                _img1.color = new Color(_img1.color.r, _img1.color.g, _img1.color.b, _v1);
+                img.color = new Color(img.color.r, img.color.g, img.color.b, Mathf.Cos(theta));
                 // Each step covers 1/(seconds/deltaTime) of a quarter turn, so the fade lasts
                 // about `seconds`; at 1.5s and 0.02s frames that is 75 steps.
-                var _deltaAngle1 = 1.5707964f / (seconds / Time.deltaTime);
-                _angle1 += (float)_deltaAngle1;
+                var delta = Mathf.PI / 2 / (seconds / Time.deltaTime);
+                theta += delta;
                 yield return new WaitForSeconds(Time.deltaTime);
             }
             gameObject.SetActive(false);
