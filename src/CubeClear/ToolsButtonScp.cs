@@ -85,16 +85,15 @@ namespace CubeClear
 		// Use this for initialization
 		void Awake ()
 		{
-			Transform t = transform.parent;
+			Transform parent = transform.parent;
 			voicePlayScp = GameObject.Find("VoicePlay").GetComponent<VoicePlayScp>();
 			scaleInit = transform.localScale;
 			// The chosen button grows to 1.3 times its scene scale.
 			scaleExp = scaleInit * 1.3f;
 			numberImg = transform.Find ("NumberImg").GetComponent<RawImage> ();
 			numberText = transform.Find ("NumberText").GetComponent<Text> ();
-			toolsOverClueImgScp = t.Find ("ToolsOverClueImg").GetComponent<ToolsOverClueImgScp> ();
+			toolsOverClueImgScp = parent.Find ("ToolsOverClueImg").GetComponent<ToolsOverClueImgScp> ();
 
-			CubeClearBGScp cubeClearBGScp = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ();
 			// Each type finds only the children it uses, so fields for other types stay null and
 			// must not be touched for them.
 			switch (toolsType) {
@@ -117,22 +116,22 @@ namespace CubeClear
 			case ToolsType.TOOLS_PAUSE:
 				numberImg.gameObject.SetActive (false);
 				numberText.gameObject.SetActive (false);
-				toolsPauseImg = t.Find ("ToolsPauseImg").GetComponent<RawImage> ();
+				toolsPauseImg = parent.Find ("ToolsPauseImg").GetComponent<RawImage> ();
 				HidePauseButton ();
 				break;
 			case ToolsType.TOOLS_REFRESH:
-				toolsRefreshSureButton = t.Find ("ToolsRefreshSureButton").GetComponent<Button> ();
+				toolsRefreshSureButton = parent.Find ("ToolsRefreshSureButton").GetComponent<Button> ();
 				toolsRefreshSureButton.gameObject.SetActive (false);
 				break;
 			case ToolsType.TOOLS_GIFT:
 				Language.LanguageBase.SetLanguage_RawImage2(transform.Find("Img"));
-				toolsGiftImgScp = t.Find ("ToolsGiftImg").GetComponent<ToolsGiftImgScp> ();
+				toolsGiftImgScp = parent.Find ("ToolsGiftImg").GetComponent<ToolsGiftImgScp> ();
 				toolsGiftImgScp.gameObject.SetActive (false);
 				break;
 			case ToolsType.TOOLS_STATISTICS:
 				numberImg.gameObject.SetActive (false);
 				numberText.gameObject.SetActive (false);
-				toolsStatisticsImgScp = t.Find ("ToolsStatisticsImg").GetComponent<ToolsStatisticsImgScp> ();
+				toolsStatisticsImgScp = parent.Find ("ToolsStatisticsImg").GetComponent<ToolsStatisticsImgScp> ();
 				HideStatisticsButton ();
 				break;
 			default:
@@ -149,9 +148,9 @@ namespace CubeClear
 		public void Click(){
 			StartCoroutine (voicePlayScp.PlayAudio_Touch());
 
-			CubeClearBoardScp b = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
+			CubeClearBoardScp board = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
 			// Tool use is blocked while the tutorial is due.
-			if (b.ShouldPlayTutor ()) {
+			if (board.ShouldPlayTutor ()) {
 				return;
 			}
 
@@ -173,19 +172,19 @@ namespace CubeClear
 
 			// Clicking the chosen tool again restores the board, which deselects it.
 			if (isChoosed) {
-				b.ToolsRestor (false);
+				board.ToolsRestor (false);
 			} else {
 				Choosed ();
 			}
 		}
 			
 		public void Choosed(){
-			CubeClearBoardScp b = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
+			CubeClearBoardScp board = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
 			// Restoring the board first clears any other chosen tool before this one claims the
 			// board.
-			b.ToolsRestor (false);
+			board.ToolsRestor (false);
 			__isChoosed = true;
-			b.toolsType = toolsType;
+			board.toolsType = toolsType;
 			// These tools show a hint in the clue panel, keyed by the type name.
 			if (toolsType == ToolsType.TOOLS_LUCKY
 			    || toolsType == ToolsType.TOOLS_COLOUR
@@ -199,8 +198,7 @@ namespace CubeClear
 			}
 			switch (toolsType) {
 			case ToolsType.TOOLS_LUCKY:
-				CubeClearPieceScp.PieceColor pieceColor = b.GetMostPieceColor ();
-				SetColourButton (pieceColor);
+				SetColourButton (board.GetMostPieceColor ());
 				// UNKNOWN matches no button, so every colour button is enabled.
 				ShowColourButton (CubeClearPieceScp.PieceColor.UNKNOWN);
 				break;
@@ -212,7 +210,7 @@ namespace CubeClear
 				break;
 			case ToolsType.TOOLS_REFRESH:
 				toolsRefreshSureButton.gameObject.SetActive (true);
-				b.ChangeBluePrint ();
+				board.ChangeBluePrint ();
 				break;
 			case ToolsType.TOOLS_GIFT:
 				toolsGiftImgScp.ShowGift ();
@@ -232,7 +230,7 @@ namespace CubeClear
 			scaleCoroutine = ScaleCoroutine (scaleExp);
 			StartCoroutine (scaleCoroutine);
 
-			b.PlayToolsTips ();
+			board.PlayToolsTips ();
 		}
 
 		/// <summary>
@@ -241,15 +239,15 @@ namespace CubeClear
 		public void DeChoosed(){
 			if (isChoosed) {
 				__isChoosed = false;
-				CubeClearBoardScp b = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
-				b.toolsType = ToolsType.TOOLS_NONE;
+				CubeClearBoardScp board = GameObject.Find ("CubeClear").GetComponent<CubeClearBGScp> ().GetBoard ();
+				board.toolsType = ToolsType.TOOLS_NONE;
 
 				switch (toolsType) {
 				case ToolsType.TOOLS_LUCKY:
 				case ToolsType.TOOLS_COLOUR:
 					HideColourButton ();
-					b.ClearAllShadow ();
-					b.ClearAllHighlight ();
+					board.ClearAllShadow ();
+					board.ClearAllHighlight ();
 					break;
 				case ToolsType.TOOLS_UNDO:
 					toolsUndoSureButton.gameObject.SetActive (false);
@@ -288,8 +286,7 @@ namespace CubeClear
 			float theta = 0f;
 			float seconds = 0.1f;
 			while(theta<Mathf.PI/2){
-				Vector3 scale = Vector3.Lerp (scaleFrom, scaleTo, Mathf.Sin (theta));
-				transform.localScale = scale;
+				transform.localScale = Vector3.Lerp (scaleFrom, scaleTo, Mathf.Sin (theta));
 
 				float delta = (Mathf.PI/2) / (seconds/Time.deltaTime);
 				theta += delta;
@@ -302,8 +299,7 @@ namespace CubeClear
 			foreach (ToolsColourButtonScp button in toolsColourButtonList) {
 				button.gameObject.SetActive (true);
 				// Only the button of the excluded colour is disabled.
-				bool v = colorExcept == button.pieceColor ? false : true;
-				button.SetAvailable (v);
+				button.SetAvailable (colorExcept == button.pieceColor ? false : true);
 			}
 		}
 		public void SetColourButton(CubeClearPieceScp.PieceColor color){
