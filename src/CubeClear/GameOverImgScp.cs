@@ -172,8 +172,7 @@ namespace CubeClear
 
                     // 显示目标分数
                     int nextLevelScore = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard().GetNextLevelScore();
-                    var topScoreText = gameOverCurrentInfoImg.Find("ScoreNextLevel").GetComponent<ScoreScp>();
-                    topScoreText.ShowScore(nextLevelScore, ScoreScp.ALIGN.LEFT, false);
+                    gameOverCurrentInfoImg.Find("ScoreNextLevel").GetComponent<ScoreScp>().ShowScore(nextLevelScore, ScoreScp.ALIGN.LEFT, false);
                     gameOverCurrentInfoImg.gameObject.SetActive(true);
                     break;
             }
@@ -215,11 +214,11 @@ namespace CubeClear
         /// <summary>
         /// 刷新复活按钮
         /// </summary>
-        /// <param name="n"></param>
-        /// <param name="m"></param>
-        public void ResetReliveButton(int n = 0, int m = 3)
+        /// <param name="useCnt"></param>
+        /// <param name="maxUseCnt"></param>
+        public void ResetReliveButton(int useCnt = 0, int maxUseCnt = 3)
         {
-            gameOverReliveButton.GetComponent<GameOverReliveButtonScp>().Set(n, m);
+            gameOverReliveButton.GetComponent<GameOverReliveButtonScp>().Set(useCnt, maxUseCnt);
         }
 
         /// <summary>
@@ -256,10 +255,9 @@ namespace CubeClear
         public void Click()
         {
             StartCoroutine(voicePlayScp.PlayAudio_Touch());
-            var board = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard();
             // Advances the board before the panel is hidden. Find by name works here only because
             // the panel is still active.
-            board.NextLevel();
+            GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard().NextLevel();
             GameObject.Find(name: "GameOverImg").SetActive(false);
         }
     }
@@ -288,10 +286,10 @@ namespace CubeClear
         /// <summary>
         /// 复活按钮中的次数显示刷新
         /// </summary>
-        /// <param name="n"></param>
-        public void Reset(int n = 1)
+        /// <param name="_useCnt"></param>
+        public void Reset(int _useCnt = 1)
         {
-            useCnt = n;
+            useCnt = _useCnt;
             // Label rules: "0" when no revives remain at all, "Ad" when an ad is needed first,
             // otherwise the free count.
             if(maxUseCnt <= 0)
@@ -306,10 +304,10 @@ namespace CubeClear
             }
         }
 
-        public void Set(int n, int m)
+        public void Set(int _useCnt, int _maxUseCnt)
         {
-            useCnt = n;
-            maxUseCnt = m;
+            useCnt = _useCnt;
+            maxUseCnt = _maxUseCnt;
             Reset(useCnt);
         }
 
@@ -338,8 +336,7 @@ namespace CubeClear
             maxUseCnt--;
             Reset(useCnt);
             StartCoroutine(voicePlayScp.PlayAudio_Touch());
-            var board = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard();
-            board.Relive();
+            GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard().Relive();
             GameObject.Find(name: "GameOverImg").SetActive(false);
         }
 
@@ -349,9 +346,9 @@ namespace CubeClear
         void ShowAds()
         {
             var gameMode = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().gameMode;
-            bool flag = AdsScp.ShowVideoRewardAds(AdsScp.AdsVideoRewardType.RELIVE, gameMode, ReliveAdsFinishHandler);
+            bool isShowAd = AdsScp.ShowVideoRewardAds(AdsScp.AdsVideoRewardType.RELIVE, gameMode, ReliveAdsFinishHandler);
             // 注意如下判断不能合并之前的判断 会无限循环
-            if (!flag)
+            if (!isShowAd)
             {
                 // 如果此次不能看视频广告，那么就直接复活
                 ReliveAdsFinishHandler();
@@ -381,9 +378,8 @@ namespace CubeClear
         public void Click()
         {
             StartCoroutine(voicePlayScp.PlayAudio_Touch());
-            var board = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard();
             // Restarts the board and then hides the result panel.
-            board.Restart();
+            GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard().Restart();
             GameObject.Find(name: "GameOverImg").SetActive(false);
         }
     }
