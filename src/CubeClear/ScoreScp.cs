@@ -57,8 +57,7 @@ namespace CubeClear
 			scoreBoardArr = new RawImage[scoreBoardNum];
 			scoreBoardColorAlpha = new float[scoreBoardNum];
 			for (int i = 0; i < scoreBoardNum; i++) {
-				string a = string.Format ("ScoreBoard{0}", i);
-				RawImage r = transform.Find (a).GetComponent<RawImage> ();
+				RawImage r = transform.Find (string.Format ("ScoreBoard{0}", i)).GetComponent<RawImage> ();
 				scoreBoardArr [i] = r;
 				scoreBoardColorAlpha [i] = r.GetComponent<RawImage> ().color.a;
 			}
@@ -121,9 +120,8 @@ namespace CubeClear
 		/// </summary>
 		private void ShowScore(int _score, ALIGN _align = ALIGN.LEFT){
 			ClearScoreBoard ();
-			string str = _score.ToString();
-			char[] arr = str.ToCharArray ();
-			if (arr.Length > scoreBoardNum) {
+			char[] digits = _score.ToString().ToCharArray ();
+			if (digits.Length > scoreBoardNum) {
 				for (int i = 0; i < scoreBoardNum; i++) {
 					ShowScore (9, i);
 				}
@@ -134,18 +132,18 @@ namespace CubeClear
 					int v = -1;
 					switch (_align) {
 					case ALIGN.LEFT:
-						if (i < arr.Length) {
+						if (i < digits.Length) {
 							// A minus sign is not a digit, so negative scores make int.Parse throw
 							// here.
-							v = int.Parse (arr [i].ToString ());
+							v = int.Parse (digits [i].ToString ());
 						}
 						break;
 					case ALIGN.RIGHT:
-						if (scoreBoardNum - i > arr.Length) {
+						if (scoreBoardNum - i > digits.Length) {
 							v = 0;
 						} else {
-							int p = i - (scoreBoardNum - arr.Length);
-							v = int.Parse (arr [p].ToString ());
+							int p = i - (scoreBoardNum - digits.Length);
+							v = int.Parse (digits [p].ToString ());
 						}
 						break;
 					default:
@@ -162,8 +160,7 @@ namespace CubeClear
 		private void ShowScore(int num, int pos){
 			RawImage r = scoreBoardArr [pos];
 			r.gameObject.SetActive (true);
-			string strAbPath = texPathNum [num];
-			r.texture = Resources.Load<Texture2D> (strAbPath);
+			r.texture = Resources.Load<Texture2D> (texPathNum [num]);
 		}
 
 		IEnumerator hideAfterWhileCoroutine;
