@@ -70,8 +70,7 @@ namespace CubeClear
             // With seven names, Range(1, 6) yields 1 to 5 because the upper bound is exclusive, so
             // the result is HONG through ZI and never UNKNOWN or HUI.
             int cntAll = System.Enum.GetNames(typeof(PieceColor)).Length;
-            int index = Random.Range(1, cntAll - 1);
-            return (PieceColor)index;
+            return (PieceColor)Random.Range(1, cntAll - 1);
         }
 
         /// <summary>
@@ -145,8 +144,7 @@ namespace CubeClear
                 new Rect(0, 0, texture.width, texture.height),
                 new Vector2(0.5f, 0.5f)
             );
-            var spriteRenderer = this.transform.GetComponent<SpriteRenderer>();
-            spriteRenderer.sprite = sprite;
+            this.transform.GetComponent<SpriteRenderer>().sprite = sprite;
 
             this.__pieceColor = color;
         }
@@ -181,8 +179,7 @@ namespace CubeClear
             }
             else
             {
-                var _animator = GetComponent<Animator>();
-                _animator.SetBool("highlight", true);
+                GetComponent<Animator>().SetBool("highlight", true);
             }
         }
         public void StopHighlight()
