@@ -259,7 +259,7 @@ namespace CubeClear
 					toolsRefreshSureButton.gameObject.SetActive (false);
 					break;
 				case ToolsType.TOOLS_GIFT:
-					toolsGiftImgScp.ClearBluePrint ();
+					toolsGiftImgScp.ClearGift ();
 					toolsGiftImgScp.gameObject.SetActive (false);
 					break;
 				case ToolsType.TOOLS_STATISTICS:

@@ -31,7 +31,7 @@ namespace CubeClear
             Language.LanguageBase.SetLanguage_Text(transform.Find("Text"), giftType.ToString());
         }
 
-        public void ClearBluePrint()
+        public void ClearGift()
         {
             giftType = ToolsType.TOOLS_NONE;
         }
