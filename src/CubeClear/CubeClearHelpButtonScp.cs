@@ -18,8 +18,6 @@ namespace CubeClear
 
         public void Click()
         {
-            home.GameStarterScp.GAMEMODE gameMode = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().gameMode;
-
             Language.LanguageBase.SetLanguage_Text(transform.Find("CubeClearHelpImg").Find("Text"));
 
             cubeClearHelpImg.gameObject.SetActive(true);

@@ -23,8 +23,7 @@ namespace CubeClear
             // the board restarts.
             transform.localScale = scaleInit;
             GetComponent<Image>().color = colorInit;
-            var board = GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard();
-            board.Restart();
+            GameObject.Find("CubeClear").GetComponent<CubeClearBGScp>().GetBoard().Restart();
         }
     }
 }

@@ -16,8 +16,7 @@ namespace CubeClear
             StartCoroutine(voicePlayScp.PlayAudio_Touch());
             // The scene name comes from PlayerPrefs key "home_scene". LoadScene in its default
             // single mode replaces this scene.
-            string home_path = PlayerPrefs.GetString("home_scene");
-            SceneManager.LoadScene(home_path);
+            SceneManager.LoadScene(PlayerPrefs.GetString("home_scene"));
         }
     }
 }
