@@ -24,8 +24,7 @@ namespace CubeClear
             float theta = 0;
             while (theta < Mathf.PI / 2)
             {
-                float r = Mathf.Cos(theta);
-                img.color = new Color(img.color.r, img.color.g, img.color.b, r);
+                img.color = new Color(img.color.r, img.color.g, img.color.b, Mathf.Cos(theta));
                 // The step equals (π/2)·deltaTime/seconds, so theta reaches π/2 in about one
                 // second whatever the frame rate. At 60 fps that is about 60 steps of about 0.026
                 // rad, and alpha = cos(theta) falls from 1 to about 0.

@@ -23,8 +23,7 @@ namespace CubeClear
             while (theta < Mathf.PI / 2)
             {
                 // Cosine easing starts the fade slowly and speeds it up near the end.
-                float r = Mathf.Cos(theta);
-                img.color = new Color(img.color.r, img.color.g, img.color.b, r);
+                img.color = new Color(img.color.r, img.color.g, img.color.b, Mathf.Cos(theta));
                 float delta = ((Mathf.PI / 2) / (seconds / Time.deltaTime));
                 theta += delta;
                 yield return new WaitForSeconds(Time.deltaTime);

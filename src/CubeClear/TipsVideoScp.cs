@@ -15,8 +15,7 @@ namespace CubeClear
 				StopCoroutine (playCoroutine);
 			}
 			// A path that is not a VideoClip resource gives null here.
-			VideoClip vc = Resources.Load (videoPath) as VideoClip;
-			playCoroutine = PlayCoroutine (vc);
+			playCoroutine = PlayCoroutine (Resources.Load (videoPath) as VideoClip);
 			StartCoroutine (playCoroutine);
 		}
 
