@@ -23,7 +23,7 @@ namespace Sudoku{
 		static Dictionary<GameStarterScp.GAMEMODE, Vector2Int> rowColTotalDict = new Dictionary<GameStarterScp.GAMEMODE, Vector2Int>(){			{GameStarterScp.GAMEMODE.SUDOKU_MEIRITIAOZHAN, new Vector2Int(9, 9)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_RONGYI, new Vector2Int(9, 9)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_PUTONG, new Vector2Int(9, 9)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_KUNNAN, new Vector2Int(9, 9)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_DASHI, new Vector2Int(9, 9)},		};
 		/// <summary>
 		/// Picture-space centre of cell (0,0). Start reads x as the column offset and y as the row
-		/// offset, despite the local names there.
+		/// offset.
 		/// </summary>
 		static Dictionary<GameStarterScp.GAMEMODE, Vector2> originPiecePictureDict = new Dictionary<GameStarterScp.GAMEMODE, Vector2>(){			{GameStarterScp.GAMEMODE.SUDOKU_MEIRITIAOZHAN, new Vector2(89, 150)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_RONGYI, new Vector2(89, 150)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_PUTONG, new Vector2(89, 150)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_KUNNAN, new Vector2(89, 150)},			{GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_DASHI, new Vector2(89, 150)},		};
 		/// <summary>
@@ -118,16 +118,16 @@ namespace Sudoku{
 			// 获得图片坐标系下每个格子的中心位置
 			int rowTotal = rowColTotalDict[sudokuBGScp.gameMode].x;
 			int colTotal = rowColTotalDict[sudokuBGScp.gameMode].y;
-			float originHeight = originPiecePictureDict[sudokuBGScp.gameMode].x;
-			float originWidth = originPiecePictureDict[sudokuBGScp.gameMode].y;
+			float originX = originPiecePictureDict[sudokuBGScp.gameMode].x;
+			float originY = originPiecePictureDict[sudokuBGScp.gameMode].y;
 			float widthPiecePicture = sizePiecePictureDict[sudokuBGScp.gameMode].x;
 			float heightPiecePicture = sizePiecePictureDict[sudokuBGScp.gameMode].y;
 			float spaceBetweenPiecePicture = sizePiecePictureDict[sudokuBGScp.gameMode].z;
 			centerPosPictureArr = new Vector2[rowTotal, colTotal];
 			for(int row = 0; row < rowTotal; ++row){
 				for(int col = 0; col < colTotal; ++col){
-					float posWidth = originHeight + (widthPiecePicture + spaceBetweenPiecePicture) * col;
-					float posHeight = originWidth + (heightPiecePicture + spaceBetweenPiecePicture) * row;
+					float posWidth = originX + (widthPiecePicture + spaceBetweenPiecePicture) * col;
+					float posHeight = originY + (heightPiecePicture + spaceBetweenPiecePicture) * row;
 					centerPosPictureArr[row, col] = new Vector2(posWidth, posHeight);
 				}
 			}
@@ -374,16 +374,16 @@ namespace Sudoku{
 		}
 
 		/// <summary>
-		/// data1 is the board to show (0 or less means empty) and data2 is the answer grid. The
+		/// data is the board to show (0 or less means empty) and answer is the answer grid. The
 		/// cells are created on the first call and re-initialised after that.
 		/// </summary>
-		void SetSudoku(int id, int[][] data1, int[][] data2){
+		void SetSudoku(int id, int[][] data, int[][] answer){
 			sudokuId = id;
-			numAnswer = data2;
+			numAnswer = answer;
 			if(numPrefArr != null){
 				for(int row = 0; row < order; ++row){
 					for(int col = 0; col < order; ++col){
-						int num = data1[row][col];
+						int num = data[row][col];
 						numPrefArr[row][col].Init(num);
 					}
 				}
@@ -394,7 +394,7 @@ namespace Sudoku{
 				for(int row = 0; row < order; ++row){
 					numPrefArr[row] = new SudokuNumPrefScp[order];
 					for(int col = 0; col < order; ++col){
-						int num = data1[row][col];
+						int num = data[row][col];
 						Vector3 pos = RowCol2Unit(row, col);
 						// The cell's y is the board's y + 0.1, so cells sit just in front of the
 						// board along that axis.
@@ -439,12 +439,12 @@ namespace Sudoku{
 		int[][] GetData(){
 			List<int[]> retList = new List<int[]>();
 			for(int row = 0; row < order; ++row){
-				List<int> temp = new List<int>();
+				List<int> rowList = new List<int>();
 				for(int col = 0; col < order; ++col){
 					int num = numPrefArr[row][col].GetNum();
-					temp.Add(num);
+					rowList.Add(num);
 				}
-				retList.Add(temp.ToArray());
+				retList.Add(rowList.ToArray());
 			}
 			return retList.ToArray();
 		}
@@ -539,9 +539,9 @@ namespace Sudoku{
 						numPref.WriteDraft(n);
 					}
 					else{
-						bool flag = numAnswer[row][col] == n;
-						numPref.Write(n, flag);
-						if(flag){
+						bool isRight = numAnswer[row][col] == n;
+						numPref.Write(n, isRight);
+						if(isRight){
 							// Fulled plays the completion effect if this entry finished a row,
 							// column or block; otherwise the single-cell effect plays.
 							if(!Fulled()){
@@ -678,25 +678,25 @@ namespace Sudoku{
 		}
 
 		void ClearDraft(int row, int col){
-			SudokuNumPrefScp numPref0 = numPrefArr[row][col];
-			int num = numPref0.GetNum();
+			SudokuNumPrefScp numClickedPref = numPrefArr[row][col];
+			int num = numClickedPref.GetNum();
 			foreach(Vector2Int rowCol in GetRowOfRowCol(row, col)){
 				int tr = rowCol.x;
 				int tc = rowCol.y;
-				SudokuNumPrefScp numPref1 = numPrefArr[tr][tc];
-				numPref1.ClearDraft(num);
+				SudokuNumPrefScp numPref = numPrefArr[tr][tc];
+				numPref.ClearDraft(num);
 			}
 			foreach(Vector2Int rowCol in GetColOfRowCol(row, col)){
 				int tr = rowCol.x;
 				int tc = rowCol.y;
-				SudokuNumPrefScp numPref1 = numPrefArr[tr][tc];
-				numPref1.ClearDraft(num);
+				SudokuNumPrefScp numPref = numPrefArr[tr][tc];
+				numPref.ClearDraft(num);
 			}
 			foreach(Vector2Int rowCol in GetBlockOfRowCol(row, col)){
 				int tr = rowCol.x;
 				int tc = rowCol.y;
-				SudokuNumPrefScp numPref1 = numPrefArr[tr][tc];
-				numPref1.ClearDraft(num);
+				SudokuNumPrefScp numPref = numPrefArr[tr][tc];
+				numPref.ClearDraft(num);
 			}
 		}
 
@@ -813,8 +813,7 @@ namespace Sudoku{
 			// With the mistake limit off, the limit becomes int.MaxValue, so errorCnt > errorTotal
 			// cannot become true. This also sets the value that GameOver and LoadOldSudoku read.
 			errorTotal = value ? 3 : int.MaxValue;
-			string t = value ? "ON" : "OFF";
-			Language.LanguageBase.SetLanguage_Text(errorText.transform, t, errorCnt, errorTotal);
+			Language.LanguageBase.SetLanguage_Text(errorText.transform, value ? "ON" : "OFF", errorCnt, errorTotal);
 		}
 
 		// 获取图片坐标系下对应行列的实例
@@ -916,8 +915,7 @@ namespace Sudoku{
 			Vector2 pieceVec2 = centerPosPictureArr[row, col];
 			float widthScreenBoard = ToolsScp.SpaceMap.Picture2Screen(pieceVec2.x, scaleWidthPicture2Screen);
 			float heightScreenBoard = ToolsScp.SpaceMap.Picture2Screen(pieceVec2.y, scaleHeightPicture2Screen);
-			var widthHeightScreenFull = ScreenMapBoard2Full(widthScreenBoard, heightScreenBoard);
-			return widthHeightScreenFull;
+			return ScreenMapBoard2Full(widthScreenBoard, heightScreenBoard);
 		}
 
 		// 获取图片坐标系下对应行列坐标在世界空间中对应的位置
@@ -927,9 +925,9 @@ namespace Sudoku{
 		}
 
 		public Vector2 GetPieceSizeScreen(){
-			var tmp = sizePiecePictureDict[sudokuBGScp.gameMode];
-			float widthPiecePicture = tmp.x;
-			float heightPiecePicture = tmp.y;
+			var sizePiecePicture = sizePiecePictureDict[sudokuBGScp.gameMode];
+			float widthPiecePicture = sizePiecePicture.x;
+			float heightPiecePicture = sizePiecePicture.y;
 			float widthScreen = ToolsScp.SpaceMap.Picture2Screen(widthPiecePicture, scaleWidthPicture2Screen);
 			float heightScreen = ToolsScp.SpaceMap.Picture2Screen(heightPiecePicture, scaleHeightPicture2Screen);
 			return new Vector2(widthScreen, heightScreen);
