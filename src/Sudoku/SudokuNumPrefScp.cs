@@ -140,9 +140,9 @@ namespace Sudoku {
             Transform numDraft = transform.Find("NumDraft");
             this.numDraftDict = new Dictionary<int, RawImage>();
             for (int i = 1; i <= 9; i++) {
-                RawImage numImg = numDraft.Find($"Num{i}").GetComponent<RawImage>();
-                numDraftDict[i] = numImg;
-                numImg.color = new Color(numImg.color.r, numImg.color.g, numImg.color.b, 0);
+                RawImage draftImg = numDraft.Find($"Num{i}").GetComponent<RawImage>();
+                numDraftDict[i] = draftImg;
+                draftImg.color = new Color(draftImg.color.r, draftImg.color.g, draftImg.color.b, 0);
             }
             this.nDraft = new HashSet<int>();
 
@@ -199,8 +199,8 @@ namespace Sudoku {
         /// </summary>
         public void WriteDraft(int _n) {
             if (!nDraft.Contains(_n)) {
-                RawImage numImg = numDraftDict[_n];
-                numImg.color = new Color(numImg.color.r, numImg.color.g, numImg.color.b, 1);
+                RawImage draftImg = numDraftDict[_n];
+                draftImg.color = new Color(draftImg.color.r, draftImg.color.g, draftImg.color.b, 1);
                 nDraft.Add(_n);
             } else {
                 EraseDraft(_n);
@@ -216,15 +216,15 @@ namespace Sudoku {
         }
         public void EraseDraft() {
             foreach (int _n in nDraft) {
-                RawImage numImg = numDraftDict[_n];
-                numImg.color = new Color(numImg.color.r, numImg.color.g, numImg.color.b, 0);
+                RawImage draftImg = numDraftDict[_n];
+                draftImg.color = new Color(draftImg.color.r, draftImg.color.g, draftImg.color.b, 0);
             }
             nDraft.Clear();
         }
         public void EraseDraft(int _n) {
             if (nDraft.Contains(_n)) {
-                RawImage numImg = numDraftDict[_n];
-                numImg.color = new Color(numImg.color.r, numImg.color.g, numImg.color.b, 0);
+                RawImage draftImg = numDraftDict[_n];
+                draftImg.color = new Color(draftImg.color.r, draftImg.color.g, draftImg.color.b, 0);
                 nDraft.Remove(_n);
             }
         }
@@ -298,8 +298,8 @@ namespace Sudoku {
         private void SetColorDraft(STATUS _status, int _n) {
             // Colours a mark only if it is currently written.
             if (nDraft.Contains(_n)) {
-                RawImage numImg = numDraftDict[_n];
-                numImg.color = colorDraftDict[_status];
+                RawImage draftImg = numDraftDict[_n];
+                draftImg.color = colorDraftDict[_status];
             }
         }
         private void SetColorOutline(STATUS _status) {
