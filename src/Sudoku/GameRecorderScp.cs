@@ -178,7 +178,7 @@ namespace Sudoku
 				return 1f;
 			}
             int[][] data = roundRecorder.data;
-			int[][] result = sudokuDataScp.GetSudokuData (gameMode, dt).T2;
+			int[][] puzzle = sudokuDataScp.GetSudokuData (gameMode, dt).T2;
 			// Assumes a rectangular grid with at least one row.
 			int sudokuMaxW = data.Length;
 			int sudokuMaxH = data [0].Length;
@@ -187,7 +187,7 @@ namespace Sudoku
 				for (int j = 0; j < sudokuMaxH; ++j) {
 					// Only cells empty in the given puzzle count; for example 12 filled out of 45
 					// empty cells gives 0.267.
-					if (result[i][j] <= 0) {
+					if (puzzle[i][j] <= 0) {
                         ++all;
                         if (data[i][j] > 0) { ++completed; }
                     }
