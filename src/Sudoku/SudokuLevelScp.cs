@@ -124,10 +124,10 @@ namespace Sudoku {
             RoundRecorder latestRoundRecorder = gameRecorder.GetLatestRoundRecoder(gameMode);
             System.DateTime dtBegin = SudokuCalendarScp.GetStartDate();
             var pageAndPart = GetPageAndPart(dtBegin);
-            int pageNow = pageAndPart.x;
-            if (page < pageNow) {
+            int pageBegin = pageAndPart.x;
+            if (page < pageBegin) {
                 return -1;
-            } else if (page == pageNow) {
+            } else if (page == pageBegin) {
                 return 0;
             } else {
                 return 1;
@@ -160,10 +160,10 @@ namespace Sudoku {
             RoundRecorder latestRoundRecorder = gameRecorder.GetLatestRoundRecoder(gameMode);
             System.DateTime dtLatest = latestRoundRecorder == null ? SudokuCalendarScp.GetStartDate() : latestRoundRecorder.GetTimeDay();
             System.DateTime dtPage = GetDateTime(page, part);
-            RoundRecorder roundRecorderLatest = gameRecorder.GetRoundRecorder(gameMode, dtPage);
+            RoundRecorder roundRecorderPage = gameRecorder.GetRoundRecorder(gameMode, dtPage);
             if ((dtPage - dtLatest).TotalSeconds > 0) {
                 return -1;
-            } else if (roundRecorderLatest != null && roundRecorderLatest.IsComplete()) {
+            } else if (roundRecorderPage != null && roundRecorderPage.IsComplete()) {
                 return 1;
             } else {
                 return 0;
