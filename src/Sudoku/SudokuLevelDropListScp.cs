@@ -19,16 +19,16 @@ namespace Sudoku
         {
             sudokuLevelScp = GameObject.Find("SudokuLevel").GetComponent<SudokuLevelScp>();
 
-            int dropCount = 16;
+            int dropCount = SudokuLevelScp.partCntOfOnePage;
 
             dropList = new SudokuLevelDropScp[dropCount];
             dropList[0] = transform.Find("Drop01").GetComponent<SudokuLevelDropScp>();
             // Copies are named Drop02 to Drop16 to match the template's naming.
             for (int i = 1; i < dropCount; i++)
             {
-                var tempObject = Instantiate(dropList[0].gameObject, dropList[0].transform.position,
+                var dropObject = Instantiate(dropList[0].gameObject, dropList[0].transform.position,
                     dropList[0].transform.rotation, transform);
-                SudokuLevelDropScp dropScp = tempObject.GetComponent<SudokuLevelDropScp>();
+                SudokuLevelDropScp dropScp = dropObject.GetComponent<SudokuLevelDropScp>();
                 dropScp.name = "Drop" + string.Format("{0:D2}", i + 1).PadLeft(2, '0');
                 dropList[i] = dropScp;
             }
@@ -51,7 +51,7 @@ namespace Sudoku
 
         private IEnumerable<SudokuLevelDropScp> DropIter()
         {
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < SudokuLevelScp.partCntOfOnePage; i++)
             {
                 yield return dropList[i];
             }
@@ -102,7 +102,7 @@ namespace Sudoku
         {
             float waitSec = 0.02f;
             bool hasChoosed = false;
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < SudokuLevelScp.partCntOfOnePage; i++)
             {
                 yield return new WaitForSeconds(waitSec);
                 SudokuLevelDropScp dropScp = dropList[i];
