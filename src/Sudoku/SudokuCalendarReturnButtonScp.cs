@@ -9,8 +9,8 @@ namespace Sudoku {
         }
 
         public void Click() {
-            Transform board = this.transform.parent.parent;
-            SudokuCalendarScp sudokuCalendarScp = board.GetComponent<SudokuCalendarScp>();
+            Transform calendar = this.transform.parent.parent;
+            SudokuCalendarScp sudokuCalendarScp = calendar.GetComponent<SudokuCalendarScp>();
             sudokuCalendarScp.Hide();
         }
     }

@@ -37,8 +37,8 @@ namespace Sudoku {
                 GameObject sudokuBannerObject = GameObject.Find("SudokuBanner");
                 sudokuBannerObject.GetComponent<SudokuBannerScp>().ShowBanner();
                 this.sudokuCalendarScp.Hide();
-                GameObject sudokuTitleObject = GameObject.Find("SudokuHome");
-                sudokuTitleObject.GetComponent<SudokuHomeScp>().Hide();
+                GameObject sudokuHomeObject = GameObject.Find("SudokuHome");
+                sudokuHomeObject.GetComponent<SudokuHomeScp>().Hide();
             }
 
         }

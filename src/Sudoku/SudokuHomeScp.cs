@@ -62,11 +62,11 @@ namespace Sudoku
                 float h = rt.rect.height;
                 // The menu rectangle is worked out from its centre, e.g. a centre at (540, 960)
                 // with size 800x600 spans (140, 660) to (940, 1260).
-                Vector2 rect1 = new Vector2(sudokuHomeScpPosition.x - w / 2, sudokuHomeScpPosition.y - h / 2);
-                Vector2 rect2 = new Vector2(sudokuHomeScpPosition.x + w / 2, sudokuHomeScpPosition.y + h / 2);
+                Vector2 leftBottom = new Vector2(sudokuHomeScpPosition.x - w / 2, sudokuHomeScpPosition.y - h / 2);
+                Vector2 rightTop = new Vector2(sudokuHomeScpPosition.x + w / 2, sudokuHomeScpPosition.y + h / 2);
                 Vector2 mousePosition = sudokuBGScp.GetMousePositionInScreen();
-                if (!(mousePosition.x >= rect1.x && mousePosition.y >= rect1.y
-                    && mousePosition.x <= rect2.x && mousePosition.y <= rect2.y))
+                if (!(mousePosition.x >= leftBottom.x && mousePosition.y >= leftBottom.y
+                    && mousePosition.x <= rightTop.x && mousePosition.y <= rightTop.y))
                 {
                     Hide();
                 }
