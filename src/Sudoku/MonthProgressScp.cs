@@ -22,8 +22,8 @@ namespace Sudoku
 
             SudokuCalendarScp sudokuCalendarScp = GameObject.Find("SudokuCalendar").GetComponent<SudokuCalendarScp>();
             GameStarterScp.GAMEMODE gameMode    = sudokuCalendarScp.gameMode;
-            ToolsScp.Tuple<int, int> r          = GetMonthProgress(gameMode, month);
-            progressText.text                   = string.Format("{0}/{1}", r.T1, r.T2);
+            ToolsScp.Tuple<int, int> progress   = GetMonthProgress(gameMode, month);
+            progressText.text                   = string.Format("{0}/{1}", progress.T1, progress.T2);
         }
 
         /// <summary>
@@ -36,10 +36,10 @@ namespace Sudoku
             int total                  = 0;
             var gameRecorder           = GameRecorderScp.GetGameRecorder();
             var monthDay               = SudokuCalendarBoardScp.GetDaysOfMonth(month);
-            foreach (Triple<string, int, int> r in monthDay)
+            foreach (Triple<string, int, int> item in monthDay)
             {
                 total            = total + 1;
-                string day       = r.T1;
+                string day       = item.T1;
                 // Each day key must be "yyyyMMdd", or ParseExact throws.
                 DateTime dt       = DateTime.ParseExact(day, "yyyyMMdd", CultureInfo.InvariantCulture);
                 float ratio      = gameRecorder.GetRatioOfDay(gameMode, dt);

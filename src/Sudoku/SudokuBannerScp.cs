@@ -41,8 +41,8 @@ namespace Sudoku
                 case GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_DASHI:
                     {
                         // Only the z part of the result, the page, is shown.
-                        var r = SudokuLevelScp.GetPageAndPartAndLevel(dt);
-                        LanguageBase.SetLanguage_Text(transform.Find("Day"), "PAGE", new object[] { r.z });
+                        var pageAndPartAndLevel = SudokuLevelScp.GetPageAndPartAndLevel(dt);
+                        LanguageBase.SetLanguage_Text(transform.Find("Day"), "PAGE", new object[] { pageAndPartAndLevel.z });
                     }
                     break;
             }
