@@ -17,8 +17,6 @@ namespace Sudoku
         // Start is called before the first frame update
         void Start()
         {
-            var y = transform.position;
-
             var rt = GetComponent<RectTransform>();
 
             var trueWidth = rt.rect.width;
