@@ -141,8 +141,7 @@ namespace Sudoku
 			string format = "yyyyMMdd";
 			string dateStr = dt.ToString (format);
 			// For example, mode X on 5 Jan 2024 with id 3 gives "X|20240105|3".
-			string key = gameMode.ToString () + "|" + dateStr + "|" + id.ToString ();
-			return key;
+			return gameMode.ToString () + "|" + dateStr + "|" + id.ToString ();
 		}
         //获得记录的键
 		public static string GetKey(RoundRecorder roundRecorder){

@@ -274,8 +274,7 @@ namespace Sudoku {
         public static int GetWeekOfDay(string day) {
             int ts_day = Tools.GetTimeStamp(DateTime.ParseExact(day, "yyyyMMdd", CultureInfo.InvariantCulture));
             DateTime dt_day = Tools.GetDateTime(ts_day);
-            int week = (int)dt_day.DayOfWeek;
-            return week;
+            return (int)dt_day.DayOfWeek;
         }
 
         private void OnClick(int row, int col) {
@@ -403,9 +402,7 @@ namespace Sudoku {
             float heightScreenBoard = SpaceMap.Picture2Screen(posPicture.y, this.scaleHeightPicture2Screen);
 
             // 映射游戏板位置到全屏
-            Vector2 posScreen = this.ScreenMapBoard2Full(widthScreenBoard, heightScreenBoard);
-
-            return posScreen;
+            return this.ScreenMapBoard2Full(widthScreenBoard, heightScreenBoard);
         }
 
         public Vector3 RowCol2Unit(int row, int col) {

@@ -31,8 +31,7 @@ namespace Sudoku {
         private float moveDistance;
 
         public static DateTime GetStartDate() {
-            DateTime dt = DateTime.ParseExact(startDay, "yyyyMMdd", CultureInfo.InvariantCulture);
-            return dt;
+            return DateTime.ParseExact(startDay, "yyyyMMdd", CultureInfo.InvariantCulture);
         }
 
         void Start() {
