@@ -141,8 +141,7 @@ namespace Sudoku
 			string format = "yyyyMMdd";
 			string dateStr = dt.ToString (format);
 			// For example, mode X on 5 Jan 2024 with id 3 gives "X|20240105|3".
-			string key = gameMode.ToString () + "|" + dateStr + "|" + id.ToString ();
-			return key;
+			return gameMode.ToString () + "|" + dateStr + "|" + id.ToString ();
 		}
         //获得记录的键
 		public static string GetKey(RoundRecorder roundRecorder){
@@ -178,7 +177,7 @@ namespace Sudoku
 				return 1f;
 			}
             int[][] data = roundRecorder.data;
-			int[][] result = sudokuDataScp.GetSudokuData (gameMode, dt).T2;
+			int[][] puzzle = sudokuDataScp.GetSudokuData (gameMode, dt).T2;
 			// Assumes a rectangular grid with at least one row.
 			int sudokuMaxW = data.Length;
 			int sudokuMaxH = data [0].Length;
@@ -187,7 +186,7 @@ namespace Sudoku
 				for (int j = 0; j < sudokuMaxH; ++j) {
 					// Only cells empty in the given puzzle count; for example 12 filled out of 45
 					// empty cells gives 0.267.
-					if (result[i][j] <= 0) {
+					if (puzzle[i][j] <= 0) {
                         ++all;
                         if (data[i][j] > 0) { ++completed; }
                     }
