@@ -15,8 +15,7 @@ namespace Rate
 			CanvasRateScp canvasRateScp = transform.parent.parent.GetComponent<CanvasRateScp> ();
 			canvasRateScp.ShowComment ();
 
-			// A second record only raises a count; any count above zero already blocks the Android
-			// prompt.
+			// A second record sets the same flag again; one record already blocks the Android prompt.
 			StatisticScp.RecordComment ();//会计数，但统计一次已是足够
 		}
 	}

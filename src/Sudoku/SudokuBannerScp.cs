@@ -40,7 +40,7 @@ namespace Sudoku
                 case GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_KUNNAN:
                 case GameStarterScp.GAMEMODE.SUDOKU_XIUXIAN_DASHI:
                     {
-                        // Only the z part of the result, the page, is shown.
+                        // Only the z part of the result, the level, is shown.
                         var pageAndPartAndLevel = SudokuLevelScp.GetPageAndPartAndLevel(dt);
                         LanguageBase.SetLanguage_Text(transform.Find("Day"), "PAGE", new object[] { pageAndPartAndLevel.z });
                     }
